@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows the control hint only while the player is inside this trigger.
+/// </summary>
+public class ShowDPad : MonoBehaviour
+{
+	public GameObject artIcon;
+
+	private void Start()
+	{
+	}
+
+	private void OnTriggerEnter2D(Collider2D collision)
+	{
+		if (collision.CompareTag(PlayerBase.playerTag))
+		{
+			artIcon.SetActive(value: true);
+		}
+	}
+
+	private void OnTriggerExit2D(Collider2D collision)
+	{
+		if (collision.CompareTag(PlayerBase.playerTag))
+		{
+			artIcon.SetActive(value: false);
+		}
+	}
+
+	private void Update()
+	{
+	}
+}
