@@ -11,7 +11,9 @@ public class DamageInfo
         EXPLOSION,
         DEATH_VOLUME,
         TEACHER,
-        COMPLIMENT
+        COMPLIMENT,
+        INSULT,
+        WORD_COMPLIMENT
     };
 
     public int damageAmount;

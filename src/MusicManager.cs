@@ -60,9 +60,9 @@ public class MusicManager : MonoBehaviour
         SetState(STATES.FADE_OUT);
     }
 
-    public void VoiceOverVolume(bool value)
+    public void VoiceOverVolume(bool isLow)
     {
-        if (value)
+        if (isLow)
         {
             // A fade in progress keeps adjusting from this value; FADE_IN still ramps up to 1.
             audioSourceMusic.volume = VO_volume;
@@ -73,7 +73,7 @@ public class MusicManager : MonoBehaviour
         }
     }
 
-    public void PlayMusic(MUSIC_TRACK musicType, bool fadeIn, bool fadeOut)
+    public void PlayMusic(MUSIC_TRACK musicType, bool fadeIn = true, bool fadeOut = false)
     {
         Debug.Log("PlayMusic " + musicType + " clips " + musicClips.Length + " fade in " + fadeIn + " fade out " + fadeOut);
 

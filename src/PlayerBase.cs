@@ -765,7 +765,7 @@ public class PlayerBase : MonoBehaviour
         this.touchingQuicksandDying = false;
     }
 
-    public void BounceJumpOff(float jumpMod)
+    public void BounceJumpOff(float jumpMod = 1f)
     {
         cMotor.ForceNotGroundedState();
         cMotor.SetVelocityY(jumpMod * jumpSpeed);

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from a fresh stand-in engine, a fresh save folder and default progress, and
+/// collects the log.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly List<string> log = new List<string>();
+    protected readonly string saveDir;
+
+    protected GameTest()
+    {
+        Host.Reset();
+        Application.logToConsole = false;
+        Application.logMessageReceived = (text, stack, type) => log.Add(text);
+        saveDir = Path.Combine(Path.GetTempPath(), "save-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(saveDir);
+        Application.persistentDataPath = saveDir;
+        MainMenu.ResetMe();
+        MainMenu.maxLevelReached = 0;
+        MainMenu.currentLevelIndex = 0;
+        OptionsMenu.sfxVolumeOn = true;
+        OptionsMenu.musicVolumeOn = true;
+        PlayerBase.invincibleCheat = false;
+        UnityEngine.Random.InitState(1);
+    }
+
+    public void Dispose()
+    {
+        Host.Reset();
+        Directory.Delete(saveDir, true);
+    }
+
+    protected string SavePath(string file) { return Path.Combine(saveDir, file); }
+
+    protected bool Logged(string text) { return log.Exists(l => l.Contains(text)); }
+
+    /// <summary>Registers one scene built by build, and loads it.</summary>
+    protected void Scene(string name, Action build)
+    {
+        Host.RegisterScene(name, build);
+        Host.LoadScene(name);
+    }
+
+    protected void Hold(int frames, params KeyCode[] keys)
+    {
+        foreach (KeyCode k in keys) Host.keysHeld.Add(k);
+        Host.Step(frames);
+        foreach (KeyCode k in keys) Host.keysHeld.Remove(k);
+    }
+}
