@@ -43,6 +43,16 @@ public abstract class GameTest : IDisposable
 
     protected bool Logged(string text) { return log.Exists(l => l.Contains(text)); }
 
+    /// <summary>Loads one of the example's scenes and runs its first frame.</summary>
+    protected void Play(string sceneName)
+    {
+        Program.RegisterScenes();
+        Host.LoadScene(sceneName);
+        Host.Step(1);
+    }
+
+    protected static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+
     /// <summary>Registers one scene built by build, and loads it.</summary>
     protected void Scene(string name, Action build)
     {
