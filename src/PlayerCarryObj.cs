@@ -31,6 +31,16 @@ public class PlayerCarryObj : MonoBehaviour
 		this.GetComponent<Collider2D>().enabled = true;
 	}
 
+	private void OnTriggerEnter2D(Collider2D collision)
+	{
+		PlayerBase player = collision.gameObject.GetComponent<PlayerBase>();
+		if (player != null && touchedPlayer == null)
+		{
+			touchedPlayer = player;
+			player.GotCarryObject(this);
+		}
+	}
+
 	/// <summary>
 	/// Overrides must call base.Update(), or the cooldown never counts down and the collider stays
 	/// off.
