@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -10,14 +11,16 @@ public static class Menus
     {
         HudGroupObj hud = Build.Managers();
         hud.menuPos = new Vector3(0f, 4f, 0f);
+        GameObject canvas = Build.Obj("Canvas");
+        // The poster updates before the menu's CheckControllerType, so a key still finds the
+        // controller mode set and turns the keyboard hints back on.
+        Posters(canvas);
         MainMenu menu = Build.Obj("MainMenu").AddComponent<MainMenu>();
         menu.audioMixerSFX = Build.Sfx;
-        GameObject canvas = Build.Obj("Canvas");
         Button play = Build.SceneButton("Play", canvas, "LevelSelect");
         Build.Button("Options", canvas, menu.OptionsButton);
         Build.Button("Credits", canvas, menu.CreditsButton);
         Build.Events(play.gameObject);
-        Posters(canvas);
     }
 
     /// <summary>The control posters: keyboard and controller hints.</summary>
@@ -33,7 +36,8 @@ public static class Menus
     {
         Build.Managers();
         GameObject canvas = Build.Obj("Canvas");
-        LevelSelectMenu select = canvas.AddComponent<LevelSelectMenu>();
+        Posters(canvas);
+        LevelSelectMenu select = Build.Obj("LevelSelectMenu").AddComponent<LevelSelectMenu>();
         Image star = Build.Prefab(Build.Obj("LevelStar").AddComponent<Image>());
         select.buttonList = new GameObject[LevelCount];
         for (int i = 0; i < LevelCount; i++)
@@ -46,7 +50,6 @@ public static class Menus
         for (int i = 0; i < 4; i++) select.imageList[i] = Build.Obj("GroupImage" + i, 0f, 0f, canvas).AddComponent<Image>();
         Build.SceneButton("Back", canvas, "MainMenu", -1, true);
         Build.Events(select.buttonList[0]);
-        Posters(canvas);
     }
 
     public static void OptionsScene()
@@ -55,12 +58,20 @@ public static class Menus
         OptionsMenu options = Build.Obj("OptionsMenu").AddComponent<OptionsMenu>();
         options.audioMixerSFX = Build.Sfx;
         GameObject canvas = Build.Obj("Canvas");
-        Button sfx = Build.Button("SoundEffects", canvas, options.ToggleSfx);
-        sfx.onClick.AddListener(() => sfx.GetComponent<MenuButton>().ButtonToggled(OptionsMenu.sfxVolumeOn));
-        Button music = Build.Button("Music", canvas, options.ToggleMusic);
-        music.onClick.AddListener(() => music.GetComponent<MenuButton>().ButtonToggled(OptionsMenu.musicVolumeOn));
+        Button sfx = Toggle("SoundEffects", canvas, options.ToggleSfx, () => OptionsMenu.sfxVolumeOn);
+        Toggle("Music", canvas, options.ToggleMusic, () => OptionsMenu.musicVolumeOn);
         Build.SceneButton("Back", canvas, "MainMenu", -1, true);
         Build.Events(sfx.gameObject);
+    }
+
+    /// <summary>An on/off toggle: it plays the toggle sound for its new value instead of the click.</summary>
+    static Button Toggle(string name, GameObject canvas, UnityEngine.Events.UnityAction toggle, Func<bool> isOn)
+    {
+        Button button = Build.Button(name, canvas, toggle);
+        MenuButton menuButton = button.GetComponent<MenuButton>();
+        button.onClick.RemoveListener(menuButton.ButtonClicked);
+        button.onClick.AddListener(() => menuButton.ButtonToggled(isOn()));
+        return button;
     }
 
     public static void CreditsScene()
