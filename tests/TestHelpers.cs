@@ -30,6 +30,8 @@ public abstract class GameTest : IDisposable
         OptionsMenu.sfxVolumeOn = true;
         OptionsMenu.musicVolumeOn = true;
         PlayerBase.invincibleCheat = false;
+        PosterControls.controllerActive = false;
+        Build.Sfx.audioMixer.SetFloat("SfxVolume", 0f);
         UnityEngine.Random.InitState(1);
     }
 
