@@ -489,6 +489,7 @@ public class BullyThrower : EnemyBase
         {
             // When the enemy stays in place it enters HURT, and with health at zero HURT never
             // returns to IDLE.
+            health = 0;
             SetState(STATES.HURT);
             base.DoHurt();
         }
