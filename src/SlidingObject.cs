@@ -110,7 +110,7 @@ public class SlidingObject : MonoBehaviour
 		minTouchDist = Mathf.Abs(collision.gameObject.transform.position.x - base.transform.position.x) + 0.2f;
 		hitPlayer = collision.gameObject;
 		// Pushing from the left side moves the block right, and the reverse.
-		STATES pushState = ((collision.gameObject.transform.position.x < base.transform.position.x) ? STATES.PUSH_LEFT : STATES.PUSH_RIGHT);
+		STATES pushState = ((collision.gameObject.transform.position.x < base.transform.position.x) ? STATES.PUSH_RIGHT : STATES.PUSH_LEFT);
 		// At a limit, only a push back the other way is accepted; SetState clears the opposite
 		// limit flag.
 		if (hitRight)
