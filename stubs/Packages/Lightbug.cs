@@ -146,13 +146,20 @@ namespace Lightbug.Kinematic2D.Core
         internal void Step(float dt)
         {
             if (Body == null) return;
-            if (grounded && ground != null && !ground.destroyed)
-                transform.position += ground.transform.position - groundLastPos;
-
             CharacterProfile profile = layerMaskSettings.profile;
             List<Collider2D> solids = Obstacles(profile.obstacles);
             List<Collider2D> oneWays = Obstacles(profile.oneWayPlatforms);
             float moved;
+            if (grounded && ground != null && !ground.destroyed)
+            {
+                // Riding: the ground's move carries the body, which walls still stop.
+                Vector3 carry = ground.transform.position - groundLastPos;
+                solids.Remove(ground);
+                Physics2D.Sweep(Body.Box(transform.position), solids, 0, carry.x, false, out moved);
+                transform.position += new Vector3(moved, carry.y, 0f);
+                solids.Add(ground);
+            }
+
             Physics2D.Sweep(Body.Box(transform.position), solids, 0, velocity.x * dt, false, out moved);
             transform.position += new Vector3(moved, 0f, 0f);
 
