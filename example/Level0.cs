@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Level 0, the school yard, played as London. Walking right: a collectible and a checkpoint, a
-/// sign (up reads it), a linked door pair (up warps between them), a locked door (its key lies
+/// tutorial poster, a sign (up reads it), a linked door pair (up warps between them), a locked door (its key lies
 /// just past it; its partner is on a ledge with a second collectible), a music volume, a
 /// checkpoint before a pit (a one-way bridge; down + jump drops onto spikes), the zone after the
 /// pit that makes a later defeat end the level, and the exit goal.
@@ -19,6 +19,7 @@ public static class Level0
         global::Build.Checkpoint("CheckpointStart", 0f, 0f);
         global::Build.Collectible("Cookie", 4f, 0.8f, kit.hud);
         global::Build.Checkpoint("CheckpointYard", 8f, 0f);
+        global::Build.Obj("TutorialPoster", 10f, 2f).AddComponent<PosterTutorial>();
 
         Sign("Sign", 12f, 0f, "Level0Sign-1");
 
