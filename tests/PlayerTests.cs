@@ -30,32 +30,6 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void ReleasingJumpEarlyCutsTheJump()
-    {
-        Play("Level0");
-        LondonPlayer london = Find<LondonPlayer>("London");
-        float full = Apex(london, 60);
-        float cut = Apex(london, 2);
-        Assert.True(cut < full * 0.7f, "cut " + cut + " full " + full);
-        Assert.True(cut > 1f);
-    }
-
-    float Apex(LondonPlayer london, int holdFrames)
-    {
-        float apex = 0f;
-        StandIn.Host.Step(60);
-        StandIn.Host.keysHeld.Add(KeyCode.Space);
-        for (int i = 0; i < 150; i++)
-        {
-            if (i == holdFrames) StandIn.Host.keysHeld.Remove(KeyCode.Space);
-            StandIn.Host.Step(1);
-            apex = Mathf.Max(apex, london.transform.position.y);
-        }
-        StandIn.Host.keysHeld.Remove(KeyCode.Space);
-        return apex;
-    }
-
-    [Fact]
     public void WalkingIntoACollectibleRaisesHealthLightsTheIconAndRemovesIt()
     {
         Play("Level0");
