@@ -12,7 +12,7 @@ using UnityEngine.UI;
 /// typed commands from standard input, one a line:
 ///   hold N KEY [KEY...]   hold keys (Unity KeyCode names) for N frames
 ///   wait N                run N frames
-///   click NAME            click the named button (selects it and runs its onClick)
+///   click NAME            click the named button (selects it, then runs its onClick)
 ///   select NAME           select the named button
 ///   quit                  stop (also at the end of input)
 /// After each command one line shows the scene and, in a level, the player's position and health.
@@ -80,7 +80,8 @@ public static class Program
                 EventSystem.current.SetSelectedGameObject(go);
                 if (words[0].ToLowerInvariant() == "click")
                 {
-                    // A click is a mouse press on the button.
+                    // A click is a mouse press on the button, once the pointer is over it.
+                    Host.Step(1);
                     go.GetComponent<Button>().onClick.Invoke();
                     Host.keysHeld.Add(KeyCode.Mouse0);
                     Host.Step(1);
