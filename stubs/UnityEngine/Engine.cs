@@ -13,7 +13,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
         public static float timeScale = 1f;
     }
 

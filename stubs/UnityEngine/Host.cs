@@ -184,7 +184,6 @@ namespace StandIn
             frameCount++;
             Input.BeginFrame();
             Time.deltaTime = frameStep * Time.timeScale;
-            Time.time += Time.deltaTime;
             foreach (Behaviour b in Running(false))
             {
                 if (b.started || b.destroyed || !b.isActiveAndEnabled) continue;
