@@ -163,23 +163,29 @@ public class MovementTests : GameTest
     }
 
     [Fact]
-    public void TheElevatorCarriesThePlayerUpSwayingWhileItsRobotFollowsItsSpeed()
+    public void TheElevatorLiftsThePlayerFromTheGroundAtItsFootUpAndDownEachCycleWhileItsRobotFollowsItsSpeed()
     {
         Start();
         Transform lift = GameObject.Find("Elevator").transform;
         Animator robot = Find<Animator>("RobotArt");
-        Warp(36f, 0f);
-        float offsetX = X - lift.position.x;
-        Host.Step(30);
+        Warp(33f, 0f);
+        Hold(40, R);
+        Assert.True(X > 35.5f && X < 36.5f, "at the foot: " + X);
         Assert.Equal(0f, robot.speed);
-        Host.Step(150);
-        Assert.Equal(2f, robot.GetFloat("moveSpeed"));
-        Assert.Equal(1f, robot.speed);
-        Host.Step(150);
-        Assert.True(london.IsGrounded());
-        Assert.True(Y > 6.2f, "carried up to " + Y);
-        Assert.Equal(offsetX, X - lift.position.x, 2);
-        Assert.NotEqual(36f, lift.position.x, 1);
+        for (int cycle = 0; cycle < 2; cycle++)
+        {
+            StepUntil(() => robot.speed == 1f, 400);
+            Assert.Equal(2f, robot.GetFloat("moveSpeed"));
+            Host.Step(30);
+            float offsetX = X - lift.position.x;
+            StepUntil(() => robot.speed == 0f, 400);
+            Assert.True(london.IsGrounded() && Y > 6.2f, "carried up to " + Y);
+            Assert.Equal(offsetX, X - lift.position.x, 1);
+            StepUntil(() => robot.speed == 1f, 400);
+            StepUntil(() => robot.speed == 0f, 400);
+            Assert.True(london.IsGrounded());
+            Assert.Equal(0f, Y, 3);
+        }
         Assert.True(Logged("[sound] robotBeep"));
     }
 

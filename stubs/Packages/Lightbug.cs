@@ -140,8 +140,9 @@ namespace Lightbug.Kinematic2D.Core
         }
 
         /// <summary>
-        /// One physics step: ride the ground collider if it moved, move along x then y against the
-        /// obstacles (one-way platforms only from above), then read the contacts.
+        /// One physics step: ride the ground collider if it moved, stand on a solid that rose into
+        /// the feet, move along x then y against the obstacles (one-way platforms only from above),
+        /// then read the contacts.
         /// </summary>
         internal void Step(float dt)
         {
@@ -152,13 +153,25 @@ namespace Lightbug.Kinematic2D.Core
             float moved;
             if (grounded && ground != null && !ground.destroyed)
             {
-                // Riding: the ground's move carries the body, which walls still stop.
+                // Riding: the ground's move carries the body, which the other solids still stop.
                 Vector3 carry = ground.transform.position - groundLastPos;
-                solids.Remove(ground);
-                Physics2D.Sweep(Body.Box(transform.position), solids, 0, carry.x, false, out moved);
-                transform.position += new Vector3(moved, carry.y, 0f);
-                solids.Add(ground);
+                List<Collider2D> others = solids.FindAll(c => c != ground);
+                Physics2D.Sweep(Body.Box(transform.position), others, 0, carry.x, false, out moved);
+                transform.position += new Vector3(moved, 0f, 0f);
+                Physics2D.Sweep(Body.Box(transform.position), others, 1, carry.y, false, out moved);
+                transform.position += new Vector3(0f, moved, 0f);
             }
+
+            // A solid that moved up into the lower half of the body lifts it onto its top.
+            Bounds feet = Body.Box(transform.position);
+            float lift = 0f;
+            foreach (Collider2D c in solids)
+            {
+                Bounds b = c.bounds;
+                if (feet.min.x < b.max.x - 1e-3f && b.min.x < feet.max.x - 1e-3f && b.min.y < feet.min.y && b.max.y - feet.min.y <= feet.size.y / 2f)
+                    lift = Math.Max(lift, b.max.y - feet.min.y);
+            }
+            transform.position += new Vector3(0f, lift, 0f);
 
             Physics2D.Sweep(Body.Box(transform.position), solids, 0, velocity.x * dt, false, out moved);
             transform.position += new Vector3(moved, 0f, 0f);
@@ -181,7 +194,8 @@ namespace Lightbug.Kinematic2D.Core
                 bool xOver = box.min.x < b.max.x - 1e-3f && b.min.x < box.max.x - 1e-3f;
                 bool yOver = box.min.y < b.max.y - 1e-3f && b.min.y < box.max.y - 1e-3f;
                 if (xOver && yOver) crushed = true;
-                if (xOver && Math.Abs(box.min.y - b.max.y) <= Physics2D.contactDistance && velocity.y <= 0f) { ground = c; groundedSolid = true; }
+                // The highest top under the feet is the ground.
+                if (xOver && Math.Abs(box.min.y - b.max.y) <= Physics2D.contactDistance && velocity.y <= 0f && (ground == null || b.max.y > ground.bounds.max.y)) { ground = c; groundedSolid = true; }
                 if (yOver && Math.Abs(box.min.x - b.max.x) <= Physics2D.contactDistance) leftWall = true;
                 if (yOver && Math.Abs(box.max.x - b.min.x) <= Physics2D.contactDistance) rightWall = true;
             }
