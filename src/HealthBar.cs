@@ -21,6 +21,22 @@ public class HealthBar : MonoBehaviour
         staticThis = this;
     }
 
+    void Start()
+    {
+        UpdateFacesForced();
+    }
+
+    /// <summary>
+    /// LondonPlayer sets superSad without a redraw, so the faces follow the flag here.
+    /// </summary>
+    void Update()
+    {
+        if (superSadFace.activeSelf != superSad)
+        {
+            UpdateFacesForced();
+        }
+    }
+
     public void UpdateHealth(int health)
     {
         frontBar.transform.localScale = new Vector3(health / (float)PlayerBase.staticThis.healthMax, frontBar.transform.localScale.y, frontBar.transform.localScale.z);

@@ -10,6 +10,8 @@ public class EnemyTests : GameTest
 
     static GameObject Clone(string name) { return GameObject.Find(name + "(Clone)"); }
 
+    static GameObject[] ShownFaces(HealthBar bar) { return new List<GameObject>(bar.healthFaces) { bar.superSadFace }.FindAll(f => f.activeSelf).ToArray(); }
+
     static int ActiveIndex(GameObject[] arts) { return System.Array.FindIndex(arts, a => a.activeSelf); }
 
     LondonPlayer London(float x)
@@ -38,17 +40,18 @@ public class EnemyTests : GameTest
     {
         Play("Level3");
         LondonPlayer london = Find<LondonPlayer>("London");
+        HealthBar bar = HealthBar.staticThis;
+        Assert.Equal(new[] { bar.healthFaces[2] }, ShownFaces(bar));
         Hold(425, KeyCode.X);
         Assert.Equal(-30, PowerMeter.staticThis.powerTotal);
-        Assert.True(HealthBar.staticThis.superSad);
+        Assert.Equal(new[] { bar.superSadFace }, ShownFaces(bar));
         log.Clear();
         Hold(60, KeyCode.X);
         Assert.False(Logged("londonThrow"));
         Host.Step(70);
-        Assert.True(HealthBar.staticThis.superSad);
+        Assert.True(bar.superSadFace.activeSelf);
         Host.Step(10);
-        Assert.False(HealthBar.staticThis.superSad);
-        Assert.False(HealthBar.staticThis.superSadFace.activeSelf);
+        Assert.Equal(new[] { bar.healthFaces[2] }, ShownFaces(bar));
 
         london.SetSuperShot();
         log.Clear();
