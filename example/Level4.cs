@@ -19,7 +19,6 @@ public static class Level4
         ShotBoomerang boomerang = book.AddComponent<ShotBoomerang>();
         boomerang.initialSpeed = 10f;
         boomerang.homingAcc = 8f;
-        boomerang.lifetime = 10f;
         boomerang.damageAmount = 1;
         taylor.bookPrefab = B.Prefab(boomerang);
 

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Player who throws a homing book. The action throws it only while the player has it; catching
-/// the book gives it back.
+/// Player who throws a homing book. The action throws it only while no book of hers is out:
+/// catching the book gives it back, and so does its end against a wall or at its lifetime.
 /// </summary>
 public class TaylorPlayer : PlayerBase
 {
@@ -13,22 +13,21 @@ public class TaylorPlayer : PlayerBase
     /// </summary>
     public float throwClearX = 1f;
 
-    bool hasBook = true;
+    ShotBoomerang thrownBook;
 
     public override void ProcessAction()
     {
-        if (actionPressed && hasBook && !inBackgroundHiding)
+        if (actionPressed && thrownBook == null && !inBackgroundHiding)
         {
             float dir = playerArt.transform.localScale.x < 0 ? -1f : 1f;
-            ShotBoomerang book = Instantiate(bookPrefab, transform.position + bookOffset + new Vector3(dir * throwClearX, 0f, 0f), Quaternion.identity);
-            book.ShotStart(dir, gameObject);
-            book.StartBoomerang(this, bookOffset);
-            hasBook = false;
+            thrownBook = Instantiate(bookPrefab, transform.position + bookOffset + new Vector3(dir * throwClearX, 0f, 0f), Quaternion.identity);
+            thrownBook.ShotStart(dir, gameObject);
+            thrownBook.StartBoomerang(this, bookOffset);
         }
     }
 
     public void GrabbedBook()
     {
-        hasBook = true;
+        thrownBook = null;
     }
 }

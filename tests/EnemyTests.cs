@@ -71,7 +71,7 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
-    public void TaylorThrowsHerBookItHurtsTheBullyAndComesBackToBeThrownAgain()
+    public void TaylorThrowsOneBookAtATimeItHurtsTheBullyAndOnceCaughtOrGoneIsThrownAgain()
     {
         Play("Level4");
         BullyThrower bully = Find<BullyThrower>("BullyLibrary");
@@ -85,6 +85,12 @@ public class EnemyTests : GameTest
         Assert.Equal(2, bully.health);
         Host.Step(150);
         Assert.Empty(Object.FindObjectsOfType<ShotBoomerang>());
+        Hold(1, KeyCode.X);
+        ShotBoomerang book = Assert.Single(Object.FindObjectsOfType<ShotBoomerang>());
+
+        // A book that ends against a wall, not in her hands, gives her the book back too.
+        book.DestroyMe();
+        Host.Step(1);
         Hold(1, KeyCode.X);
         Assert.Single(Object.FindObjectsOfType<ShotBoomerang>());
     }
