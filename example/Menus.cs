@@ -12,14 +12,12 @@ public static class Menus
         HudGroupObj hud = Build.Managers();
         hud.menuPos = new Vector3(0f, 4f, 0f);
         GameObject canvas = Build.Obj("Canvas");
-        // The poster updates before the menu's CheckControllerType, so a key still finds the
-        // controller mode set and turns the keyboard hints back on.
-        Posters(canvas);
         MainMenu menu = Build.Obj("MainMenu").AddComponent<MainMenu>();
         menu.audioMixerSFX = Build.Sfx;
         Button play = Build.SceneButton("Play", canvas, "LevelSelect");
         Build.Button("Options", canvas, menu.OptionsButton);
         Build.Button("Credits", canvas, menu.CreditsButton);
+        Posters(canvas);
         Build.Events(play.gameObject);
     }
 

@@ -50,6 +50,12 @@ public class PosterControls : MonoBehaviour
     // Update is called once per frame
     void Update ()
     {
+        // A menu's CheckControllerType may have changed the shared mode: the shown group follows it.
+        if (controllerGroup.activeSelf != controllerActive)
+        {
+            ToggleController(controllerActive);
+        }
+
 		// The mode changes only on input from the other device, so the groups aren't toggled every
 		// frame.
 		if(controllerActive)

@@ -158,6 +158,8 @@ public class MenuTests : GameTest
         Assert.True(poster.controllerGroup.activeSelf && !poster.keyboardGroup.activeSelf);
         Run("hold 1 RightArrow");
         Assert.True(poster.keyboardGroup.activeSelf && !poster.controllerGroup.activeSelf);
+        Run("hold 1 JoystickButton0", "hold 1 Mouse0", "wait 1");
+        Assert.True(poster.keyboardGroup.activeSelf && !poster.controllerGroup.activeSelf);
 
         Run("click Play", "wait 1", "hold 1 JoystickButton2");
         Assert.True(Find<PosterControls>("ControlPoster").controllerGroup.activeSelf);
