@@ -59,7 +59,9 @@ public class MenuTests : GameTest
         SaveSystem.SaveDataPlayer();
         Play("MainMenu");
 
-        Run("click Play", "wait 1");
+        Run("click Play", "select Level1", "click Level2", "wait 1");
+        Assert.Equal("LevelSelect", SceneName());
+        Assert.Equal("Level0", EventSystem.current.currentSelectedGameObject.name);
         LevelSelectMenu select = Find<LevelSelectMenu>("LevelSelectMenu");
         Assert.True(select.buttonList[0].activeSelf && select.buttonList[4].activeSelf);
         Assert.False(select.buttonList[1].activeSelf || select.buttonList[2].activeSelf || select.buttonList[3].activeSelf);

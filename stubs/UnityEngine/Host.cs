@@ -73,6 +73,8 @@ namespace StandIn
             finally { building = false; }
             foreach (GameObject go in objects.ToArray())
                 if (go.activeInHierarchy) AwakeObject(go);
+            // As in the engine, nothing in the new scene can be clicked before its Start has run.
+            StartPending();
         }
 
         internal static void RequestScene(string name) { pendingScene = name; }
@@ -184,12 +186,7 @@ namespace StandIn
             frameCount++;
             Input.BeginFrame();
             Time.deltaTime = frameStep * Time.timeScale;
-            foreach (Behaviour b in Running(false))
-            {
-                if (b.started || b.destroyed || !b.isActiveAndEnabled) continue;
-                b.started = true;
-                Call(b, "Start");
-            }
+            StartPending();
             Physics2D.Step();
             foreach (Behaviour b in Running(true))
                 if (!b.destroyed && b.isActiveAndEnabled) Call(b, "Update");
@@ -209,6 +206,16 @@ namespace StandIn
                 string name = pendingScene;
                 pendingScene = null;
                 LoadScene(name);
+            }
+        }
+
+        static void StartPending()
+        {
+            foreach (Behaviour b in Running(false))
+            {
+                if (b.started || b.destroyed || !b.isActiveAndEnabled) continue;
+                b.started = true;
+                Call(b, "Start");
             }
         }
 
