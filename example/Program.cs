@@ -53,18 +53,32 @@ public static class Program
     public static bool Run(string line)
     {
         string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-        int frames;
-        switch (words[0].ToLowerInvariant())
+        string command = words[0].ToLowerInvariant();
+        int frames = 0;
+        var keys = new List<KeyCode>();
+        // An unknown command, a missing name or frame count, or a bad number or key name is not understood.
+        bool counted = (command == "wait" || command == "hold") && words.Length > 1 && int.TryParse(words[1], out frames);
+        bool named = (command == "click" || command == "select") && words.Length > 1;
+        bool understood = command == "quit" || counted || named;
+        for (int i = 2; command == "hold" && i < words.Length; i++)
+        {
+            KeyCode key;
+            understood &= Enum.TryParse(words[i], true, out key) && Enum.IsDefined(key);
+            keys.Add(key);
+        }
+        if (!understood)
+        {
+            Console.WriteLine("command not understood: " + line);
+            return true;
+        }
+        switch (command)
         {
             case "quit":
                 return false;
             case "wait":
-                Host.Step(int.Parse(words[1]));
+                Host.Step(frames);
                 break;
             case "hold":
-                var keys = new List<KeyCode>();
-                for (int i = 2; i < words.Length; i++) keys.Add((KeyCode)Enum.Parse(typeof(KeyCode), words[i], true));
-                frames = int.Parse(words[1]);
                 foreach (KeyCode k in keys) Host.keysHeld.Add(k);
                 Host.Step(frames);
                 foreach (KeyCode k in keys) Host.keysHeld.Remove(k);
@@ -78,7 +92,7 @@ public static class Program
                     break;
                 }
                 EventSystem.current.SetSelectedGameObject(go);
-                if (words[0].ToLowerInvariant() == "click")
+                if (command == "click")
                 {
                     // A click is a mouse press on the button, once the pointer is over it.
                     Host.Step(1);
@@ -91,9 +105,6 @@ public static class Program
                 {
                     Host.Step(1);
                 }
-                break;
-            default:
-                Console.WriteLine("unknown command " + words[0]);
                 break;
         }
         return true;

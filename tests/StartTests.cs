@@ -17,4 +17,15 @@ public class StartTests : GameTest
         Assert.True(Logged("[text] WrapUpText: Tomorrow there will be more to do."));
         Assert.Equal(1, MainMenu.maxLevelReached);
     }
+
+    [Fact]
+    public void AMalformedCommandIsNotUnderstoodAndTheRunGoesOn()
+    {
+        Play("MainMenu");
+        foreach (string command in new[] { "wait", "wait many", "hold 5 Foo", "hold 5 RightArrow Foo", "click", "dance" })
+            Assert.True(Program.Run(command));
+        Assert.Empty(StandIn.Host.keysHeld);
+        Assert.True(Program.Run("click Options"));
+        Assert.Equal("optionsMenu", SceneManager.GetActiveScene().name);
+    }
 }
