@@ -96,8 +96,10 @@ public class LevelFlowTests : GameTest
         Host.Step(62);
         Assert.False(wrapUp.fadeInUI.activeSelf);
         Assert.True(wrapUp.nextArrow.activeSelf);
+        Assert.True(Logged("[sound] Level0End-1 (WrapUp)"));
 
         for (int i = 0; i < 3; i++) { Hold(1, KeyCode.X); Host.Step(2); }
+        Assert.True(Logged("[sound] Level0End-2 (WrapUp)") && Logged("[sound] Level0End-3 (WrapUp)"));
         Host.Step(70);
         Assert.Equal("LevelSelect", SceneManager.GetActiveScene().name);
         Assert.False(File.Exists(SavePath("data_4.dat")));
@@ -221,19 +223,26 @@ public class LevelFlowTests : GameTest
         Hold(183, Right);
         Assert.True(sign.dpadIcon.activeSelf && hint.activeSelf);
 
+        AudioSource music = Find<AudioSource>("MusicManager");
+        Assert.Equal(1f, music.volume);
         Hold(1, Up);
         Assert.True(box.activeSelf && Logged("textBoxAppear"));
         Assert.True(Logged("[text] SignText: Press up at a door to go through it."));
+        Assert.True(Logged("[sound] Level0Sign-1 (Sign)"));
+        Assert.Equal(0.4f, music.volume);
         Host.Step(5);
         Hold(1, Up);
         Assert.True(Logged("[text] SignText: A locked door needs the green key."));
+        Assert.True(Logged("[sound] Level0Sign-2 (Sign)"));
         Host.Step(5);
         Hold(1, KeyCode.Space);
         Assert.True(Logged("[text] SignText: Mind the pit past the bridge."));
+        Assert.True(Logged("[sound] Level0Sign-3 (Sign)"));
         Host.Step(5);
         Hold(1, Up);
         Assert.True(Logged("textBoxDisappear"));
         Assert.False(box.activeSelf);
+        Assert.Equal(1f, music.volume);
         Assert.Equal(2, Count("textBoxNext"));
 
         Host.Step(60);
