@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Level 0, the school yard, played as London. Walking right: a collectible and a checkpoint, a
 /// tutorial poster, a sign (up reads it), a linked door pair (up warps between them), a locked door (its key lies
-/// just past it; its partner is on a ledge with a second collectible), a music volume, a
+/// just past it; its partner is on a ledge with a second collectible, and both vanish once used), a music volume, a
 /// checkpoint before a pit (a one-way bridge; down + jump drops onto spikes), the zone after the
 /// pit that makes a later defeat end the level, and the exit goal.
 /// </summary>
@@ -34,6 +34,7 @@ public static class Level0
         DoorPortal ledgeDoor = Door<DoorPortal>("DoorLedge", 33f, 6f);
         locked.warpConnection = ledgeDoor;
         ledgeDoor.warpConnection = locked;
+        ledgeDoor.destroyBothAfterUse = true;
         global::Build.Collectible("CookieLedge", 36.5f, 6.8f, kit.hud);
         global::Build.Zone("GreenKey", 40f, 0.8f, 0.5f, 0.5f).AddComponent<DoorKeyObj>();
 

@@ -156,7 +156,7 @@ public class LevelFlowTests : GameTest
     }
 
     [Fact]
-    public void ALockedDoorWithoutTheKeyOnlySoundsLockedAndTheKeyUnlocksIt()
+    public void ALockedDoorWithoutTheKeyOnlySoundsLockedAndTheKeyUnlocksItOnceThenBothDoorsVanish()
     {
         Play("Level0");
         DoorPortal locked = Find<DoorPortal>("DoorLocked");
@@ -180,6 +180,10 @@ public class LevelFlowTests : GameTest
         Hold(1, Up);
         StepUntil(() => Player.gameObject.activeSelf && Player.transform.position.y > 5f, 100);
         Assert.Equal(6f, Player.transform.position.y, 3);
+        Host.Step(30);
+        Assert.Null(GameObject.Find("DoorLedge"));
+        Assert.Null(GameObject.Find("DoorLocked"));
+        Assert.Equal(2, Count("doorDisappears"));
     }
 
     [Fact]
