@@ -183,9 +183,10 @@ public static class Build
         T player = go.AddComponent<T>();
         player.playerArt = Art(go, name + "Art");
         player.climbAnim = Anim("climb");
-        player.audioSourceClimb = Source(go);
         player.walkingSound = Clip("walking");
         player.climbingSound = Clip("climbing");
+        player.audioSourceClimb = Source(go);
+        player.audioSourceClimb.clip = player.walkingSound;
         player.damagePlayerMask = (1 << EnemyLayer) | (1 << DamageLayer);
         player.ladderMask = 1 << LadderLayer;
         return player;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>The menu scenes: main menu, level select, options and credits.</summary>
 public static class Menus
 {
-    public const int LevelCount = 5;
+    public const int LevelCount = 6;
 
     public static void MainMenuScene()
     {

@@ -30,6 +30,7 @@ public static class Program
         Host.RegisterScene("Level2", Level2.Build);
         Host.RegisterScene("Level3", Level3.Build);
         Host.RegisterScene("Level4", Level4.Build);
+        Host.RegisterScene("Level5", Level5.Build);
     }
 
     public static void Main(string[] args)

@@ -247,11 +247,11 @@ public static class SaveSystem
                     else
                     {
                         // A parented player is moved only when the parent has a CameraFollow. The
-                        // camera keeps its own z.
+                        // camera keeps its own z, and the player goes to its centre.
                         if (PlayerBase.staticThis.transform.parent.GetComponent<CameraFollow>() != null)
                         {
                             Camera.main.GetComponent<CameraFollow>().SnapToTargetPos(new Vector3(check.transform.position.x, check.transform.position.y, Camera.main.transform.position.z));
-                            PlayerBase.staticThis.Teleport(Vector3.zero);
+                            PlayerBase.staticThis.Teleport(PlayerBase.staticThis.transform.parent.position);
                         }
                     }
                 }

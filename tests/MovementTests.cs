@@ -55,10 +55,11 @@ public class MovementTests : GameTest
     }
 
     [Fact]
-    public void LadderClimbsToItsCentreEndsOnGroundJumpsOffAndLeavesOntoTheLoft()
+    public void WalkingSoundsThenTheLadderClimbsToItsCentreEndsOnGroundJumpsOffAndLeavesOntoTheLoft()
     {
         Start();
         Hold(98, R);
+        Assert.True(Logged("[sound] walking"));
         Hold(20, Up);
         Assert.True(london.Climbing() && Y > 1f);
         Assert.True(X > 6.85f, "pulled to the centre: " + X);
@@ -353,23 +354,26 @@ public class MovementTests : GameTest
     }
 
     [Fact]
-    public void AutoScrollCarriesThePlayerAndASnapClearsTheEnemiesBehind()
+    public void TheAutoScrollCarriesThePlayerAndADefeatRestartsAtTheCheckpointWithTheEnemiesBehindGone()
     {
-        Start();
-        CameraFollow cam = CameraFollow.staticThis;
-        Hold(30, R);
-        Host.Step(2);
-        london.transform.SetParent(cam.transform, true);
-        cam.autoScrollXSpeed = 3f;
-        float x0 = X, cam0 = cam.transform.position.x;
-        Assert.True(x0 - cam0 > 0.3f);
+        Play("Level5");
+        london = Find<LondonPlayer>("London");
+        Transform cam = Camera.main.transform;
+        float x0 = X, cam0 = cam.position.x;
         Host.Step(60);
-        Assert.Equal(cam0 + 3f, cam.transform.position.x, 2);
-        Assert.Equal(x0 + 3f, X, 2);
+        Assert.Equal(cam0 + 2f, cam.position.x, 2);
+        Assert.Equal(x0 + 2f, X, 2);
         Assert.Equal(10f, london.transform.position.z);
-        cam.SnapToTargetPos(new Vector3(30f, 1f, 0f));
-        Host.Step(1);
-        Assert.Null(GameObject.Find("Teacher"));
-        Assert.Equal(30f + 3f / 60f, X, 2);
+
+        StepUntil(() => london.health == 0);
+        Assert.True(Logged("CheckpointReached CheckpointRun") && X > 23f);
+        Assert.NotNull(GameObject.Find("RedAlien"));
+        StepUntil(() => Logged("restarting Level5"));
+        Host.Step(2);
+        london = Find<LondonPlayer>("London");
+        Assert.Null(GameObject.Find("RedAlien"));
+        Assert.Equal(16f, Camera.main.transform.position.x, 0);
+        Assert.Equal(Camera.main.transform.position.x, X, 2);
+        Assert.Equal(100, london.health);
     }
 }
