@@ -62,7 +62,7 @@ public static class Level0
     }
 
     /// <summary>A sign with its prompt, its text box and a hint zone around it.</summary>
-    static SignPost Sign(string name, float x, float y, string term)
+    internal static SignPost Sign(string name, float x, float y, string term)
     {
         GameObject go = global::Build.Obj(name, x, y);
         global::Build.Box(go, 1.5f, 2f, true, 1f);

@@ -122,7 +122,7 @@ public static class Level3
         return B.Prefab(B.Obj(name).AddComponent<ParticleSystem>());
     }
 
-    /// <summary>The sisters in the background, a hand on each arm throwing letters at the player.</summary>
+    /// <summary>The sisters in the background, a hand on each arm throwing spinning letters at the player.</summary>
     static void Sisters(float x)
     {
         GameObject go = B.Obj("TaylorSisters", x, 0f);
@@ -143,6 +143,7 @@ public static class Level3
         letter.gravityMod = 1f;
         letter.lifetime = 3f;
         letter.damageAmount = 5;
+        letter.spinSpeed = 360f;
         letter.letterArt = new[] { B.Obj("SisterLetterA", 0f, 0f, letter.gameObject) };
         B.Prefab(letter);
 

@@ -269,13 +269,18 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
-    public void AWordDeceleratesToAStopAndEndsWithItsLifetime()
+    public void AWordDeceleratesToAStopAndEndsWithItsLifetimeALetterSpinsAndALibraryWordSpeedsUp()
     {
         Play("Level3");
         BullyThrower bully = Find<BullyThrower>("BullyWords");
         ShotWord word = Object.Instantiate(bully.prefabShot, new Vector3(0f, 20f, 0f), Quaternion.identity);
         word.ShotStart(1f, bully.gameObject);
-        Host.Step(60);
+        TaylorSisterHandShooter hand = Find<TaylorSisterHandShooter>("SisterArmLeft");
+        LetterShot letter = Object.Instantiate(hand.prefabShot, new Vector3(0f, 30f, 0f), Quaternion.identity);
+        letter.ShotStart(Vector2.zero, hand.gameObject);
+        Host.Step(30);
+        Assert.Equal(180f, letter.transform.localEulerAngles.z, 1);
+        Host.Step(30);
         Assert.Equal(6f - 0.75f, word.transform.position.x, 1);
         word.decelX = 12f;
         Host.Step(60);
@@ -286,6 +291,62 @@ public class EnemyTests : GameTest
         Host.Step(31);
         Assert.True(word == null);
         Assert.NotNull(Clone("ShotWordHitFX"));
+
+        Play("Level4");
+        bully = Find<BullyThrower>("BullyLibrary");
+        word = Object.Instantiate(bully.prefabShot, new Vector3(0f, 20f, 0f), Quaternion.identity);
+        word.ShotStart(-1f, bully.gameObject);
+        Host.Step(60);
+        Assert.Equal(-6f - 1.5f, word.transform.position.x, 1);
+    }
+
+    /// <summary>Lowest x, highest x and highest y of the object over the frames.</summary>
+    static (float, float, float) Span(Transform t, int frames)
+    {
+        float min = t.position.x, max = min, top = t.position.y;
+        for (int i = 0; i < frames; i++)
+        {
+            Host.Step(1);
+            min = Mathf.Min(min, t.position.x);
+            max = Mathf.Max(max, t.position.x);
+            top = Mathf.Max(top, t.position.y);
+        }
+        return (min, max, top);
+    }
+
+    Transform Enemy(string name, float taylorX)
+    {
+        Play("Level4");
+        Find<TaylorPlayer>("Taylor").Teleport(new Vector3(taylorX, 0f, 0f));
+        return GameObject.Find(name).transform;
+    }
+
+    [Fact]
+    public void BulliesThatThrowNothingPatrolTheirSpanChaseOverAPileOrJumpWhileThePlayerIsInIt()
+    {
+        var (min, max, _) = Span(Enemy("BullyPatrol", 28f), 300);
+        Assert.True(min < 29.5f && max > 34.5f, "patrols " + min + ".." + max);
+
+        var (chaseMin, _, chaseTop) = Span(Enemy("BullyChase", 41.5f), 180);
+        Assert.True(chaseMin < 42.5f && chaseTop > 0.6f, "over the pile to " + chaseMin + ", top " + chaseTop);
+        Assert.True(Logged("npcJump"));
+
+        var (jumpMin, jumpMax, jumpTop) = Span(Enemy("BullyJump", 55f), 120);
+        Assert.Equal(58f, jumpMin, 3);
+        Assert.Equal(58f, jumpMax, 3);
+        Assert.True(jumpTop > 0.8f);
+    }
+
+    [Fact]
+    public void TeachersOnTheShelvesPatrolTheirSpanOrFollowThePlayerBelow()
+    {
+        var (min, max, _) = Span(Enemy("TeacherPatrol", 64f), 360);
+        Assert.True(min < 65.6f && max > 70.4f, "patrols " + min + ".." + max);
+
+        Transform chase = Enemy("TeacherChase", 76f);
+        Host.Step(240);
+        Assert.Equal(76f, chase.position.x, 0);
+        Assert.Equal(3f, chase.position.y, 3);
     }
 
     [Fact]

@@ -256,4 +256,28 @@ public class LevelFlowTests : GameTest
         Hold(60, Right);
         Assert.False(box.activeSelf || sign.dpadIcon.activeSelf || hint.activeSelf);
     }
+
+    [Fact]
+    public void AnAutoPagingSignReadsItselfOnceOnEntryThenNeedsUp()
+    {
+        Play("Level4");
+        SignPost sign = Find<SignPost>("NoticeBoard");
+        Player.Teleport(new Vector3(23f, 0f, 0f));
+        Hold(20, Right);
+        Assert.True(Logged("[text] NoticeBoardText: Quiet, please: this is a library."));
+        Assert.False(Logged("Books left"));
+        Host.Step(120);
+        Assert.True(Logged("[text] NoticeBoardText: Books left on the floor trip the careless."));
+        Host.Step(120);
+        Assert.False(sign.playerTextBox.gameObject.activeSelf);
+        Assert.False(sign.dpadIcon.activeSelf);
+
+        Hold(30, Left);
+        Hold(30, Right);
+        Host.Step(150);
+        Assert.False(sign.playerTextBox.gameObject.activeSelf);
+        Hold(1, Up);
+        Assert.True(sign.playerTextBox.gameObject.activeSelf);
+        Assert.Equal(2, Count("NoticeBoardText: Quiet"));
+    }
 }
