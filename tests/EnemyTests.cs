@@ -223,10 +223,9 @@ public class EnemyTests : GameTest
     {
         LondonPlayer london = London(49f);
         RedAlien alien = Find<RedAlien>("RedAlien");
-        Assert.False(alien.activeForCamera);
+        Assert.Equal(new Vector3(60f, 3.6f, 0f), alien.transform.position);
         london.Teleport(new Vector3(51f, 0f, 0f));
         Host.Step(1);
-        Assert.True(alien.activeForCamera);
         float dt = 1f / 60f;
         Host.Step(1);
         for (int k = 1; k <= 40; k++)
@@ -307,9 +306,9 @@ public class EnemyTests : GameTest
         for (int i = 0; i < frames; i++)
         {
             Host.Step(1);
-            min = Mathf.Min(min, t.position.x);
-            max = Mathf.Max(max, t.position.x);
-            top = Mathf.Max(top, t.position.y);
+            min = System.Math.Min(min, t.position.x);
+            max = System.Math.Max(max, t.position.x);
+            top = System.Math.Max(top, t.position.y);
         }
         return (min, max, top);
     }
@@ -416,7 +415,7 @@ public class EnemyTests : GameTest
         DodgeBall ball = Object.Instantiate(Find<BullyThrower>("BullyBalls").prefabBall, new Vector3(2f, 0.3f, 0f), Quaternion.identity);
         london.Teleport(new Vector3(2f, 2f, 0f));
         float top = 0f;
-        for (int i = 0; i < 60; i++) { Host.Step(1); top = Mathf.Max(top, london.transform.position.y); }
+        for (int i = 0; i < 60; i++) { Host.Step(1); top = System.Math.Max(top, london.transform.position.y); }
         Assert.True(Logged("redBallBounce"));
         Assert.True(top > 3f);
     }

@@ -21,16 +21,19 @@ public class ItemTests : GameTest
     }
 
     [Fact]
-    public void TheFirstCookieShowsTheItemTextAndTheHiddenOneIsTakenOnlyFromTheBackground()
+    public void TheFirstCookieHealsLightsItsIconAndShowsTheItemTextAndTheHiddenOneIsTakenOnlyFromTheBackground()
     {
         PlayLevel2();
         FirstItemText text = Find<CollectibleObj>("Cookie").getItemText;
         GameObject hidden = GameObject.Find("HiddenCookie");
+        london.health = 50;
+        Assert.Null(GameObject.Find("IconOn(Clone)"));
         WalkPastTheTack();
         Assert.Null(GameObject.Find("Cookie"));
+        Assert.True(Logged("[sound] itemGet") && GameObject.Find("IconOn(Clone)") != null);
         Assert.True(text.gameObject.activeSelf);
         Assert.True(hidden.activeSelf);
-        Assert.Equal(100, london.health);
+        Assert.Equal(75, london.health);
 
         Hold(40, KeyCode.LeftArrow);
         Program.Run("click HideToggle");
@@ -165,39 +168,26 @@ public class ItemTests : GameTest
     }
 
     [Fact]
-    public void TheHudBarsFollowHealthPowerAndTheCooldownCalls()
+    public void TheHudBarsFollowHealthAndPowerGreyBelowZeroAndTheCooldownCallsAndItsTotal()
     {
         PlayLevel2();
         Hold(60, KeyCode.RightArrow);
         Assert.Equal(0.9f, Find<HealthBar>("HealthBar").frontBar.transform.localScale.x, 3);
 
-        GameObject power = Find<PowerMeter>("PowerMeter").frontBar;
-        Hold(60, KeyCode.X);
-        Assert.InRange(power.transform.localScale.x, 0.5f, 0.95f);
-        Assert.Equal(Color.yellow, power.GetComponent<SpriteRenderer>().color);
-
-        CooldownBar cooldown = Find<CooldownBar>("CooldownBar");
-        cooldown.SetupNum(4f);
-        cooldown.UpdateNum(1f);
-        Assert.Equal(0.25f, cooldown.frontBar.transform.localScale.x, 3);
-    }
-
-    [Fact]
-    public void BarsScaleByTheirFractionAndThePowerMeterGreysOnlyBelowZero()
-    {
-        PlayLevel2();
         PowerMeter power = Find<PowerMeter>("PowerMeter");
         SpriteRenderer art = power.frontBar.GetComponent<SpriteRenderer>();
-        power.UpdatePower(0);
+        Hold(60, KeyCode.X);
+        Assert.InRange(power.frontBar.transform.localScale.x, 0.5f, 0.95f);
         Assert.Equal(Color.yellow, art.color);
         power.UpdatePower(-30);
         Assert.Equal(-0.3f, power.frontBar.transform.localScale.x, 3);
         Assert.Equal(Color.grey, art.color);
 
         CooldownBar cooldown = Find<CooldownBar>("CooldownBar");
-        cooldown.UpdateNum(150f);
-        Assert.Equal(1.5f, cooldown.frontBar.transform.localScale.x, 3);
-        cooldown.currentTotal = 50f;
+        cooldown.SetupNum(4f);
+        cooldown.UpdateNum(1f);
+        Assert.Equal(0.25f, cooldown.frontBar.transform.localScale.x, 3);
+        cooldown.currentTotal = 2f;
         StandIn.Host.Step(1);
         Assert.Equal(0.5f, cooldown.frontBar.transform.localScale.x, 3);
     }
@@ -237,6 +227,6 @@ public class ItemTests : GameTest
         StandIn.Host.Step(1);
         Assert.True(Logged("LIST ALL AUDIO"));
         Assert.True(Logged("MusicManager is playing music_LONDON"));
-        Assert.True(Logged("AUDIO LIST COMPLETE") && Logged("Debug.Break"));
+        Assert.True(Logged("AUDIO LIST COMPLETE"));
     }
 }

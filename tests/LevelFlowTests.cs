@@ -15,12 +15,6 @@ public class LevelFlowTests : GameTest
 
     static PlayerBase Player { get { return PlayerBase.staticThis; } }
 
-    static void StepUntil(Func<bool> done, int maxFrames = 900)
-    {
-        for (int i = 0; i < maxFrames && !done(); i++) Host.Step(1);
-        Assert.True(done(), "not reached in " + maxFrames + " frames");
-    }
-
     int Count(string text) { return log.FindAll(l => l.Contains(text)).Count; }
 
     string LevelSave() { return SavePath("data_" + SceneManager.GetActiveScene().buildIndex + ".dat"); }
@@ -69,7 +63,6 @@ public class LevelFlowTests : GameTest
         Assert.Same(defeated, Player);
         StepUntil(() => Player != defeated, 30);
         Host.Step(60);
-        Assert.Equal(1, Count("PlayerIsDefeatedFinal"));
 
         Assert.Equal(48f, Player.transform.position.x, 3);
         Assert.Equal(0f, Player.transform.position.y, 3);

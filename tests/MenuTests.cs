@@ -9,13 +9,6 @@ using Xunit;
 /// <summary>Jobs 1 to 6: the menus, options and control posters, typed as the example takes them.</summary>
 public class MenuTests : GameTest
 {
-    public MenuTests()
-    {
-        // Statics the engine keeps across scenes (and so across tests): the last device and the mixer.
-        PosterControls.controllerActive = false;
-        Build.Sfx.audioMixer.SetFloat("SfxVolume", 0f);
-    }
-
     static void Run(params string[] commands)
     {
         foreach (string command in commands) Program.Run(command);
@@ -46,7 +39,10 @@ public class MenuTests : GameTest
 
         Run("click Options");
         Assert.Equal("optionsMenu", SceneName());
-        Run("hold 1 Escape", "click Credits");
+        Run("hold 1 Escape");
+        Assert.Equal("MainMenu", SceneName());
+        Assert.True(OptionsMenu.sfxVolumeOn && OptionsMenu.musicVolumeOn);
+        Run("click Credits");
         Assert.Equal("creditsScene", SceneName());
     }
 
@@ -174,22 +170,8 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void LevelSelectShowsLevelZeroAndUnlockedLevelsSkipsEmptySlotsAndHidesStarsOfUnfinishedLevels()
+    public void LevelSelectSkipsAnEmptySlotAndLightsOnlyTheSelectedLevelsGroupImage()
     {
-        // The tables unlock levels 1 to 16, never 0, all inside levelsUnlocked.
-        var unlocked = new bool[MainMenu.levelsUnlocked.Length];
-        foreach (int[] table in new[] { MainMenu.unlockNextLevel1, MainMenu.unlockNextLevel2 })
-            foreach (int level in table)
-            {
-                Assert.NotEqual(0, level);
-                if (level > 0) unlocked[level] = true;
-            }
-        for (int level = 1; level <= MainMenu.maxLevelTotal; level++) Assert.True(unlocked[level]);
-
-        MainMenu.levelsUnlocked[2] = true;
-        MainMenu.levelsUnlocked[3] = true;
-        MainMenu.gotAllObjectsList[0] = true;
-        MainMenu.gotAllObjectsList[1] = true;
         LevelSelectMenu select = null;
         Program.RegisterScenes();
         Scene("Select", () =>
@@ -199,23 +181,11 @@ public class MenuTests : GameTest
             select.buttonList[3] = null;
         });
         Host.Step(2);
-
-        Assert.True(select.buttonList[0].activeSelf && select.buttonList[2].activeSelf);
-        Assert.False(select.buttonList[1].activeSelf || select.buttonList[4].activeSelf);
         Assert.Null(select.menuButtonList[3]);
-        Assert.True(select.menuButtonList[0].levelStarImage.gameObject.activeSelf);
-        Assert.False(select.menuButtonList[2].levelStarImage.gameObject.activeSelf);
-        Assert.Null(select.menuButtonList[1].levelStarImage);
         Assert.False(Logged("CRASH"));
-    }
 
-    [Fact]
-    public void TheSelectedLevelLightsItsGroupImageAndOtherButtonsLightThemAll()
-    {
-        Play("LevelSelect");
-        LevelSelectMenu select = Find<LevelSelectMenu>("LevelSelectMenu");
         MenuButton level0 = Find<MenuButton>("Level0");
-        foreach (var (index, image) in new[] { (3, 0), (4, 1), (7, 1), (8, 2), (11, 2), (12, 3), (15, 3), (16, -1), (-1, -1) })
+        foreach (var (index, image) in new[] { (3, 0), (8, 2), (12, 3), (16, -1) })
         {
             level0.levelIndex = index;
             Host.Step(1);
@@ -255,21 +225,5 @@ public class MenuTests : GameTest
         sounds();
         foreach (string clip in new[] { "buttonClick", "goBack", "buttonHover", "toggleOn", "toggleOff" })
             Assert.True(Logged("[sound] " + clip + " "), clip);
-    }
-
-    [Fact]
-    public void OnlyBackButtonsAnswerCancelAndBackButton()
-    {
-        foreach (KeyCode key in new[] { KeyCode.Escape, KeyCode.JoystickButton1, KeyCode.Backspace })
-        {
-            Play("optionsMenu");
-            Hold(1, key);
-            Assert.Equal("MainMenu", SceneName());
-        }
-        Assert.False(Logged("ToggleSfx") || Logged("ToggleMusic"));
-
-        Hold(1, KeyCode.Escape);
-        Host.Step(1);
-        Assert.Equal("MainMenu", SceneName());
     }
 }

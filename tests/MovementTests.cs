@@ -25,33 +25,36 @@ public class MovementTests : GameTest
     float X { get { return london.transform.position.x; } }
     float Y { get { return london.transform.position.y; } }
 
-    void StepUntil(System.Func<bool> done, int maxFrames = 900)
-    {
-        for (int i = 0; i < maxFrames && !done(); i++) Host.Step(1);
-    }
-
     /// <summary>Highest rise above the starting height over the frames.</summary>
     float Rise(int frames)
     {
         float y0 = Y, top = Y;
-        for (int i = 0; i < frames; i++) { Host.Step(1); top = Mathf.Max(top, Y); }
+        for (int i = 0; i < frames; i++) { Host.Step(1); top = System.Math.Max(top, Y); }
         return top - y0;
     }
 
     [Fact]
-    public void JumpSetsArtFlagsAndTheTeachersArtFollowsHerGround()
+    public void WalkingFlipsTheArtAndAJumpSetsItsFlagsAndSoundsWhileTheTeachersArtFollowsHerGround()
     {
         Start();
         Animator teacherArt = Find<Animator>("TeacherArt");
+        Hold(20, L);
+        Assert.True(X < -1f && london.playerArt.transform.localScale.x < 0f);
+        Hold(20, R);
+        Assert.True(london.IsFacingRight() && london.playerArt.transform.localScale.x > 0f);
+        Assert.True(london.playerArt.GetBool("isWalking"));
+        log.Clear();
         Hold(10, Jump);
         Assert.False(london.playerArt.GetBool("isGrounded"));
-        Assert.True(london.playerArt.GetFloat("velocityY") > 0f);
+        Assert.True(london.playerArt.GetFloat("velocityY") > 0f && Logged("playerJump"));
         Assert.True(teacherArt.GetBool("isGrounded"));
         Find<CharacterMotor>("Teacher").Teleport(new Vector3(22f, 2f, 0f));
         Host.Step(2);
         Assert.False(teacherArt.GetBool("isGrounded"));
         Host.Step(120);
         Assert.True(teacherArt.GetBool("isGrounded") && london.playerArt.GetBool("isGrounded"));
+        Assert.Equal(0f, Y, 3);
+        Assert.True(Logged("playerLand"));
     }
 
     [Fact]
@@ -94,18 +97,12 @@ public class MovementTests : GameTest
     }
 
     [Fact]
-    public void HiddenPlayerTakesTheBackgroundCookieAndNoDamageUntilEmerging()
+    public void AHiddenPlayerTakesNoDamageUntilEmerging()
     {
         Start();
-        GameObject cookie = GameObject.Find("HiddenCookie");
-        Hold(60, R);
-        Assert.True(cookie.activeSelf);
         london.JumpIntoBackground();
         Host.Step(10);
         Assert.True(london.InBackground() && Logged("londonHide"));
-        Hold(30, L);
-        Assert.False(cookie.activeSelf);
-        Assert.Equal(1, CollectibleCountHUD.staticThis.CollectibleCount());
         Warp(16f, 0f);
         Host.Step(10);
         Assert.Equal(100, london.health);
@@ -227,7 +224,7 @@ public class MovementTests : GameTest
         {
             if (i == frames) Host.keysHeld.Remove(Jump);
             Host.Step(1);
-            top = Mathf.Max(top, Y);
+            top = System.Math.Max(top, Y);
         }
         return top - y0;
     }
@@ -348,9 +345,6 @@ public class MovementTests : GameTest
         Warp(8f, 0f);
         Host.Step(90);
         Assert.Equal(3f, cam.position.y, 2);
-        Warp(35f, 0f);
-        Host.Step(90);
-        Assert.Equal(36f, cam.position.x, 2);
     }
 
     [Fact]

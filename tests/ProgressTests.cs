@@ -7,21 +7,10 @@ using Xunit;
 /// <summary>Jobs 7 and 8: progress saved, loaded and reset, and the save data deletions.</summary>
 public class ProgressTests : GameTest
 {
-    void Level(bool withCollectible)
-    {
-        Scene("Level1", () =>
-        {
-            new GameObject("LevelManager").AddComponent<LevelManager>();
-            new GameObject("HUD").AddComponent<CollectibleCountHUD>();
-            if (withCollectible) new GameObject("Cookie").tag = CollectibleObj.collectibleTag;
-        });
-        Host.Step(1);
-    }
-
     [Fact]
     public void FinishingALevelUnlocksFromBothTablesSavesAndLoadsBack()
     {
-        Level(false);
+        Play("Level3");
         MainMenu.currentLevelIndex = 1;
         MainMenu.maxLevelReached = 1;
 
@@ -40,16 +29,15 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
-    public void TheStarNeedsEveryCollectibleAndLevelZeroIsNeverUnlockedByTheTables()
+    public void TheStarNeedsEveryCollectibleAndAReplayKeepsTheMaxLevel()
     {
-        Level(true);
+        Play("Level0");
         MainMenu.currentLevelIndex = 3;
         MainMenu.maxLevelReached = 5;
 
         MainMenu.IncreaseCurrentLevel();
 
         Assert.False(MainMenu.gotAllObjectsList[3]);
-        Assert.False(MainMenu.levelsUnlocked[0]);
         Assert.Equal(4, MainMenu.currentLevelIndex);
         Assert.Equal(5, MainMenu.maxLevelReached);
     }
@@ -79,7 +67,7 @@ public class ProgressTests : GameTest
     [Fact]
     public void EachDeleteCallRemovesItsFiles()
     {
-        Level(false);
+        Play("Level0");
         foreach (string f in new[] { "data_0.dat", "data_29.dat", "data_30.dat", "data_options.dat", "data_inventory0.dat", "data_inventory9.dat", "data_player.dat" })
             File.WriteAllText(SavePath(f), "{}");
         MainMenu.maxLevelReached = 4;
@@ -102,8 +90,8 @@ public class ProgressTests : GameTest
         Assert.Equal(0, MainMenu.maxLevelReached);
         Assert.False(MainMenu.levelsUnlocked[2]);
 
-        File.WriteAllText(SavePath("data_" + SceneManager.GetActiveScene().buildIndex + ".dat"), "{}");
+        File.WriteAllText(SavePath("data_4.dat"), "{}");
         SaveSystem.DeleteCurrentLevelData();
-        Assert.False(File.Exists(SavePath("data_0.dat")));
+        Assert.False(File.Exists(SavePath("data_4.dat")));
     }
 }

@@ -62,6 +62,13 @@ public abstract class GameTest : IDisposable
         Host.LoadScene(name);
     }
 
+    /// <summary>Runs frames until done holds, and fails if it never does.</summary>
+    protected static void StepUntil(Func<bool> done, int maxFrames = 900)
+    {
+        for (int i = 0; i < maxFrames && !done(); i++) Host.Step(1);
+        Assert.True(done(), "not reached in " + maxFrames + " frames");
+    }
+
     protected void Hold(int frames, params KeyCode[] keys)
     {
         foreach (KeyCode k in keys) Host.keysHeld.Add(k);
