@@ -133,9 +133,7 @@ public static class Level3
         sisters.leftArm = B.Obj("SisterArmLeft", -1.5f, 3f, go);
         sisters.rightArm = B.Obj("SisterArmRight", 1.5f, 3f, go);
         sisters.sisterLoopSound = B.Obj("SisterLoopSound", 0f, 0f, go, false);
-        AudioSource loop = B.Source(sisters.sisterLoopSound);
-        loop.clip = B.Clip("sisterLoop");
-        loop.loop = true;
+        B.Source(sisters.sisterLoopSound).clip = B.Clip("sisterLoop");
 
         LetterShot letter = B.Obj("SisterLetter").AddComponent<LetterShot>();
         letter.gameObject.layer = B.EnemyShotLayer;

@@ -6,10 +6,6 @@ namespace Rewired
 {
     public class Player
     {
-        public readonly int id;
-
-        internal Player(int id) { this.id = id; }
-
         public float GetAxis(string actionName) { return Input.GetAxis(actionName); }
         public bool GetButton(string actionName) { return Input.GetButton(actionName); }
         public bool GetButtonDown(string actionName) { return Input.GetButtonDown(actionName); }
@@ -18,8 +14,8 @@ namespace Rewired
 
     public class PlayerHelper
     {
-        public Player GetPlayer(int playerId) { return new Player(playerId); }
-        public Player GetSystemPlayer() { return new Player(9999999); }
+        public Player GetPlayer(int playerId) { return new Player(); }
+        public Player GetSystemPlayer() { return new Player(); }
     }
 
     public static class ReInput

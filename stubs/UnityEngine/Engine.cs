@@ -21,7 +21,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Write(Convert.ToString(message), LogType.Log); }
-        public static void LogWarning(object message) { Write(Convert.ToString(message), LogType.Warning); }
         public static void LogError(object message) { Write(Convert.ToString(message), LogType.Error); }
 
         public static void LogException(Exception e)
@@ -98,11 +97,11 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space,
+        None, Backspace, Return, Escape, Space,
         Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow, DownArrow, RightArrow, LeftArrow, LeftShift, RightShift,
-        Mouse0, Mouse1, Mouse2, JoystickButton0, JoystickButton1, JoystickButton2, JoystickButton3
+        UpArrow, DownArrow, RightArrow, LeftArrow, LeftShift,
+        Mouse0, Mouse1, JoystickButton0, JoystickButton1, JoystickButton2, JoystickButton3
     }
 
     /// <summary>
@@ -148,14 +147,14 @@ namespace UnityEngine
         public static float GetAxis(string name)
         {
             KeyCode[] keys;
-            if (!axes.TryGetValue(name, out keys)) throw new ArgumentException("Input Axis " + name + " is not setup.");
+            if (!axes.TryGetValue(name, out keys)) throw new ArgumentException("Input: no axis named " + name + " in the name table");
             return (GetKey(keys[1]) ? 1f : 0f) - (GetKey(keys[0]) ? 1f : 0f);
         }
 
         static bool Any(string name, Func<KeyCode, bool> test)
         {
             KeyCode[] keys;
-            if (!buttons.TryGetValue(name, out keys)) throw new ArgumentException("Input Button " + name + " is not setup.");
+            if (!buttons.TryGetValue(name, out keys)) throw new ArgumentException("Input: no button named " + name + " in the name table");
             foreach (KeyCode k in keys)
                 if (test(k)) return true;
             return false;
@@ -229,7 +228,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
-        public bool loop;
         public Audio.AudioMixerGroup outputAudioMixerGroup;
         bool playing;
 

@@ -12,7 +12,6 @@ namespace StandIn
     {
         /// <summary>Seconds per frame before Time.timeScale: 60 frames a second.</summary>
         public static float frameStep = 1f / 60f;
-        public static int frameCount;
 
         /// <summary>Keys the host holds down this frame; Input and Rewired read them.</summary>
         public static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
@@ -41,7 +40,6 @@ namespace StandIn
             Input.BeginFrame();
             pendingScene = null;
             sceneIndex = -1;
-            frameCount = 0;
             Time.timeScale = 1f;
         }
 
@@ -63,7 +61,7 @@ namespace StandIn
             int index = SceneIndex(name);
             if (index < 0)
             {
-                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
+                Debug.LogError("LoadScene: the host has no scene named " + name);
                 return;
             }
             UnloadAll();
@@ -183,7 +181,6 @@ namespace StandIn
 
         static void Frame()
         {
-            frameCount++;
             Input.BeginFrame();
             Time.deltaTime = frameStep * Time.timeScale;
             StartPending();

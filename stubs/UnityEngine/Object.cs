@@ -98,8 +98,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool register)
@@ -132,13 +130,6 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (c is T t && !c.destroyed) return t;
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-                if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
         }
 
         public T AddComponent<T>() where T : Component, new()
@@ -188,10 +179,8 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public bool CompareTag(string tag) { return go.CompareTag(tag); }
 
         /// <summary>Called on the copy made by Instantiate, so a copy owns its own inner state.</summary>
@@ -243,9 +232,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
-
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
         public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 
@@ -288,12 +274,6 @@ namespace UnityEngine
         {
             get { return Quaternion.Euler(0f, 0f, WorldRotZ); }
             set { eulerAngles = value.eulerAngles; }
-        }
-
-        public Quaternion localRotation
-        {
-            get { return Quaternion.Euler(0f, 0f, localRotZ); }
-            set { localRotZ = value.eulerAngles.z; }
         }
 
         static float Norm(float angle)

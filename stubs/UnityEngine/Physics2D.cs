@@ -63,7 +63,6 @@ namespace UnityEngine
         public ContactPoint2D[] contacts;
 
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
 
         public ContactPoint2D GetContact(int index) { return contacts[index]; }
     }
@@ -71,8 +70,6 @@ namespace UnityEngine
     /// <summary>A dynamic body: forces over the physics step, gravity, and moves that stop on solids.</summary>
     public class Rigidbody2D : Component
     {
-        public float mass = 1f;
-        public float gravityScale = 1f;
         public bool isKinematic;
         public Vector2 velocity;
         Vector2 force;
@@ -84,7 +81,7 @@ namespace UnityEngine
         internal void Step(float dt)
         {
             if (isKinematic) { force = Vector2.zero; return; }
-            velocity += (force / mass + Physics2D.gravity * gravityScale) * dt;
+            velocity += (force + Physics2D.gravity) * dt;
             force = Vector2.zero;
             Collider2D own = GetComponent<Collider2D>();
             if (own == null || own.isTrigger || !own.enabled) { transform.position += (Vector3)(velocity * dt); return; }
@@ -113,8 +110,6 @@ namespace UnityEngine
             ignored[layer1, layer2] = ignore;
             ignored[layer2, layer1] = ignore;
         }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored[layer1, layer2]; }
 
         internal static void ClearContacts() { contacts.Clear(); }
 
