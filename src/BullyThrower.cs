@@ -136,6 +136,7 @@ public class BullyThrower : EnemyBase
             break;
             
             case STATES.WAIT_START: 
+            cMotor.SetVelocityX(0f);
                 break;
             
             case STATES.JUMP_UP:

@@ -323,8 +323,19 @@ public class EnemyTests : GameTest
     [Fact]
     public void BulliesThatThrowNothingPatrolTheirSpanChaseOverAPileOrJumpWhileThePlayerIsInIt()
     {
-        var (min, max, _) = Span(Enemy("BullyPatrol", 28f), 300);
+        Transform patrol = Enemy("BullyPatrol", 0f);
+        TaylorPlayer taylor = Find<TaylorPlayer>("Taylor");
+        var (awayMin, awayMax, _) = Span(patrol, 200);
+        taylor.Teleport(new Vector3(28f, 0f, 0f));
+        var (min, max, _) = Span(patrol, 300);
         Assert.True(min < 29.5f && max > 34.5f, "patrols " + min + ".." + max);
+        taylor.Teleport(new Vector3(20f, 0f, 0f));
+        var (leftMin, leftMax, _) = Span(patrol, 200);
+        taylor.Teleport(new Vector3(28f, 0f, 0f));
+        var (backMin, backMax, _) = Span(patrol, 300);
+        Assert.True(backMin < 29.5f && backMax > 34.5f, "patrols again " + backMin + ".." + backMax);
+        foreach (float x in new[] { awayMin, awayMax, min, max, leftMin, leftMax, backMin, backMax })
+            Assert.InRange(x, 28.9f, 35.1f);
 
         var (chaseMin, _, chaseTop) = Span(Enemy("BullyChase", 41.5f), 180);
         Assert.True(chaseMin < 42.5f && chaseTop > 0.6f, "over the pile to " + chaseMin + ", top " + chaseTop);
