@@ -226,7 +226,6 @@ public class CameraFollow : MonoBehaviour
         {
             UpdateY();
             Vector3 fullOffset = offset;
-            fullOffset.y += currentOffsetY;
 
             Vector3 targetCamPos = followTarget.transform.position + fullOffset+lookAhead;
             targetCamPos.x = Mathf.Clamp(targetCamPos.x, min.x, max.x);
@@ -254,9 +253,9 @@ public class CameraFollow : MonoBehaviour
                 targetCamPos.y = lastFollowY;
             }
 
-            // targetY is added after the hold, so it moves the camera even while the player is
-            // airborne.
-            targetCamPos.y +=targetY;
+            // The eased offset is added after the hold, so it moves the camera even while the
+            // player is airborne.
+            targetCamPos.y +=currentOffsetY;
             transform.position = Vector3.Lerp (transform.position, targetCamPos, smoothing * Time.deltaTime);
 
             moveDiff = transform.position - oldPos;

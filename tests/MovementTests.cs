@@ -149,6 +149,9 @@ public class MovementTests : GameTest
         Warp(26f, 0f);
         Hold(30, R);
         Assert.True(Logged("NewOffsetY: -1.5"));
+        Warp(27.5f, 0f);
+        Host.Step(180);
+        Assert.Equal(Y + 1f - 1.5f, Camera.main.transform.position.y, 1);
         Warp(35f, 0f);
         Assert.True(Logged("NewOffsetY: 0"));
         Host.Step(90);
