@@ -271,10 +271,10 @@ public class DoorPortal : MonoBehaviour
                     }
                     else
                     {
-                        if (dpadIcon != null)
+                        if (dpadIcon != null && warpConnection != null)
                         {
                             // The player is standing on this door, so the prompt comes back at
-                            // once.
+                            // once, on a door that can send them on.
                             dpadIcon.gameObject.SetActive(true);
                         }
                         SetState(STATES.CLOSED);

@@ -12,7 +12,7 @@ public class DoorPortalLocked : DoorPortal
     {
         if (collision.CompareTag(PlayerBase.playerTag))
         {
-            if (ItemHUD.staticThis.greenKeyObj.activeSelf)
+            if (lockedDoor && ItemHUD.staticThis.greenKeyObj.activeSelf)
             {
                 ItemHUD.staticThis.UseGreenKey();
 

@@ -105,11 +105,14 @@ public class MusicManager : MonoBehaviour
                 }
                 else
                 {
-                    // This path leaves the volume as it was, for example 0 after FadeOutMusic or
-                    // 0.4 under voice-over.
+                    // Without a fade the new track plays at full volume at once, ending any fade
+                    // in progress.
                     audioSourceMusic.Stop();
                     audioSourceMusic.clip = musicClips[(int)musicType];
                     audioSourceMusic.Play();
+                    audioSourceMusic.volume = 1;
+
+                    SetState(STATES.ACTIVE);
                 }
             }
         }

@@ -142,10 +142,16 @@ public class LevelFlowTests : GameTest
         Assert.Equal(1, Count("doorClosed"));
         Assert.True(doorB.dpadIcon.activeSelf);
 
+        doorA.warpConnection = null;
         Hold(1, Up);
         StepUntil(() => !Player.gameObject.activeSelf, 80);
         StepUntil(() => Player.gameObject.activeSelf, 20);
         Assert.Equal(16f + offset, Player.transform.position.x, 3);
+        Host.Step(30);
+        Assert.False(doorA.dpadIcon.activeSelf);
+        Hold(1, Up);
+        Hold(20, Right);
+        Assert.True(Player.transform.position.x > 16.5f + offset);
     }
 
     [Fact]
@@ -169,6 +175,11 @@ public class LevelFlowTests : GameTest
         Assert.True(Logged("keyUse"));
         Assert.False(hudKey.activeSelf || locked.keyCover.activeSelf);
         Assert.True(locked.dpadIcon.activeSelf);
+        Hold(20, Right);
+        ItemHUD.staticThis.GetGreenKey();
+        Hold(20, Left);
+        Assert.True(hudKey.activeSelf && locked.dpadIcon.activeSelf);
+        Assert.Equal(1, Count("keyUse"));
 
         Hold(1, Up);
         StepUntil(() => Player.gameObject.activeSelf && Player.transform.position.y > 5f, 100);
@@ -207,6 +218,13 @@ public class LevelFlowTests : GameTest
         Hold(40, Left);
         Assert.Equal(2, Count("PlayMusic BOSS"));
         Assert.Equal(1, Count("[sound] music_BOSS"));
+        Assert.Equal(1f, music.volume);
+
+        MusicManager.staticThis.FadeOutMusic();
+        Host.Step(30);
+        MusicManager.staticThis.PlayMusic(MusicManager.MUSIC_TRACK.LONDON, false);
+        Host.Step(60);
+        Assert.Equal("music_LONDON", music.clip.name);
         Assert.Equal(1f, music.volume);
     }
 
