@@ -178,7 +178,7 @@ public class BullyThrower : EnemyBase
                     // The next throw and the picker reveal are pushed past the hurt time; with
                     // hurtTime 5 and insultTimeThrow 3 the throw comes 8 s later and the picker
                     // shows at 7.60 s.
-                    throwTimer = hurtTime+insultTimeThrow;
+                    throwTimer = insultTimeThrow;
                     hideInsultPickerTime = hurtTime+insultTimeThrow-0.40f;
                     insultPicker.gameObject.SetActive(false);
                     StartJump(false);
@@ -683,11 +683,11 @@ public class BullyThrower : EnemyBase
                 float stopAtRadius=0.5f;
 
                 // The 0.5 radius keeps the enemy from reversing back and forth across the player.
-                if(transform.position.x < targetPlayer.transform.position.x +stopAtRadius)
+                if(transform.position.x < targetPlayer.transform.position.x -stopAtRadius)
                 {
                     SetState(STATES.CHASE_PLAYER_RIGHT);
                 }
-                else if(transform.position.x > targetPlayer.transform.position.x - stopAtRadius)
+                else if(transform.position.x > targetPlayer.transform.position.x + stopAtRadius)
                 {
                     SetState(STATES.CHASE_PLAYER_LEFT);
                 }

@@ -64,7 +64,10 @@ public class CollectibleCountHUD : MonoBehaviour
     
     void ToggleIcon(int index, bool value)
     {
-        showIcons[index].gameObject.SetActive(value);
+        if (showIcons[index] != null)
+        {
+            showIcons[index].gameObject.SetActive(value);
+        }
 
         if(showIconsOff != null && index < showIconsOff.Length)
         {

@@ -55,11 +55,11 @@ public class DamageEnemyObj : MonoBehaviour
         EnemyBase eb = lastHitObj.GetComponent<EnemyBase>();
 
         // only damage a single factor once - dont iframe damage
-        if (!ignoreList.Contains(eb.gameObject))
+        if (!ignoreList.Contains(lastHitObj))
         {
             // The list is never cleared, so an enemy already hit is ignored for the rest of this
             // object's life.
-            ignoreList.Add(eb.gameObject);
+            ignoreList.Add(lastHitObj);
 
             if (isEnemy)
             {

@@ -126,7 +126,7 @@ public static class SaveSystem
         // overwrites any earlier save.
         string path = Application.persistentDataPath + "/data_" + SceneManager.GetActiveScene().buildIndex + ".dat";
         Debug.Log(" SaveData path " + path);
-        FileStream file = File.Create (path);
+        using FileStream file = File.Create (path);
 
 		SaveDataType data = new SaveDataType();
 
@@ -152,7 +152,7 @@ public static class SaveSystem
 	{
 		string path = Application.persistentDataPath + optionsFileName;
 		Debug.Log(" SaveDataOptions path " + path);
-		FileStream file = File.Create (path);
+		using FileStream file = File.Create (path);
 
 		SaveDataTypeOptions data = new SaveDataTypeOptions();
 		data.sfxVolumeOn = OptionsMenu.sfxVolumeOn;
@@ -170,7 +170,7 @@ public static class SaveSystem
         Debug.Log(" SaveDataPlayer path " + path);
         try
         {
-            FileStream file = File.Create(path);
+            using FileStream file = File.Create(path);
 
             SaveDataTypePlayer data = new SaveDataTypePlayer();
             data.versionNum = MainMenu.versionNum;
@@ -203,7 +203,7 @@ public static class SaveSystem
         string path = Application.persistentDataPath + "/data_" + SceneManager.GetActiveScene().buildIndex + ".dat";
         Debug.Log(" LoadData path " + path + " exists " + File.Exists(path));
         if (File.Exists (path)) {
-			FileStream file = File.Open (path, FileMode.Open);
+			using FileStream file = File.Open (path, FileMode.Open);
 			SaveDataType data = new SaveDataType ();
 			StreamReader reader = new StreamReader(file);
 			data = JsonUtility.FromJson<SaveDataType>(reader.ReadToEnd());
@@ -266,7 +266,7 @@ public static class SaveSystem
 		Debug.Log(" LoadDataOptions path " + path + " exists " + File.Exists(path));
 		if(File.Exists(path))
 		{
-            FileStream file = File.Open(path, FileMode.Open);
+            using FileStream file = File.Open(path, FileMode.Open);
             SaveDataTypeOptions data = new SaveDataTypeOptions();
             StreamReader reader = new StreamReader(file);
             data = JsonUtility.FromJson<SaveDataTypeOptions>(reader.ReadToEnd());
@@ -303,7 +303,7 @@ public static class SaveSystem
             {
                 Debug.Log("LoadDataPlayer 1");
                 Debug.Log("LoadDataPlayer 2");
-                FileStream file = File.Open(path, FileMode.Open);
+                using FileStream file = File.Open(path, FileMode.Open);
                 Debug.Log("LoadDataPlayer 3");
                 SaveDataTypePlayer data = new SaveDataTypePlayer();
                 Debug.Log("LoadDataPlayer 4");

@@ -144,6 +144,10 @@ public class SignPost : MonoBehaviour
 			dpadIcon.gameObject.SetActive(value: false);
 			if (currentState == STATES.READING)
 			{
+				if (hasAudio)
+				{
+					audioSource.Stop();
+				}
 				SetState(STATES.INACTIVE);
 			}
 		}

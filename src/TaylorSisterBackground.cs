@@ -106,6 +106,11 @@ public class TaylorSisterBackground : MonoBehaviour
         {
             leftShooter.TurnOn();
             rightShooter.TurnOn();
+            // The loop sound starts at the end of RISE_UP and comes back when the player returns.
+            if (currentState == STATES.ATTACK_WALK)
+            {
+                sisterLoopSound.gameObject.SetActive(true);
+            }
 
             followTime += Time.deltaTime;
 
@@ -136,8 +141,6 @@ public class TaylorSisterBackground : MonoBehaviour
         {
             leftShooter.TurnOff();
             rightShooter.TurnOff();
-            // The loop sound is switched on again only at the end of RISE_UP, so once the player
-            // leaves the zone it stays silent even after they return.
             sisterLoopSound.gameObject.SetActive(false);
         }
     }

@@ -77,7 +77,7 @@ public class TeacherObj : EnemyBase
 
     public void PlayCrySound()
     {
-        if (audioSource3D != null && crySounds != null)
+        if (audioSource3D != null && crySounds != null && crySounds.Length > 0)
         {
             audioSource3D.clip = crySounds[Random.Range(0, crySounds.Length)];
             audioSource3D.Play();
@@ -351,6 +351,7 @@ public class TeacherObj : EnemyBase
                 CheckPlayerInRange();
                 if (playerInRange)
                 {
+                    throwTimer = firstInsultWaitTime;
                     SetState(STATES.IDLE);
                 }
                 break;
@@ -459,9 +460,9 @@ public class TeacherObj : EnemyBase
                 // they are kind of freaked out by you. hang out less to realize the player is close.
                 if (lastMoveDirection != moveDirection)
                 {
-                    // Each facing change lowers the elapsed time by 0.5 s, so the wait ends sooner
+                    // Each facing change raises the elapsed time by 0.5 s, so the wait ends sooner
                     // when the player crosses sides.
-                    currentStateTime -= 0.5f;
+                    currentStateTime += 0.5f;
                 }
 
                 if (currentStateTime > chasePlayerWaitTime)
@@ -474,14 +475,13 @@ public class TeacherObj : EnemyBase
                         currentStateTime = 0;
                         float distToPlayer = 0.5f;
 
-                        // The 0.5 margin gives a 1-unit band around the player; because the first
-                        // test covers everything left of player.x + 0.5, the left branch is only
-                        // reached when the teacher is more than 0.5 right of the player.
-                        if (this.transform.position.x < targetPlayer.transform.position.x + distToPlayer)
+                        // The 0.5 margin gives a 1-unit band around the player; a teacher inside it
+                        // does not chase.
+                        if (this.transform.position.x < targetPlayer.transform.position.x - distToPlayer)
                         {
                             SetState(STATES.CHASE_PLAYER_RIGHT);
                         }
-                        else if (this.transform.position.x > targetPlayer.transform.position.x - distToPlayer)
+                        else if (this.transform.position.x > targetPlayer.transform.position.x + distToPlayer)
                         {
                             SetState(STATES.CHASE_PLAYER_LEFT);
                         }
