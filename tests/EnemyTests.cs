@@ -3,7 +3,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>London and Taylor, the enemies and their shots in the example's levels 3 and 4 (jobs 21, 22, 33-38).</summary>
+/// <summary>London and Taylor, the enemies and their shots in the example's levels 3 and 4.</summary>
 public class EnemyTests : GameTest
 {
     static DamageInfo Hit(DamageInfo.DAMAGE_TYPE type, Component from) { return DamageInfo.GetDamageInfo(1, type, from.gameObject, from.gameObject); }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Items, numbers, hitboxes, HUD bars and sound helpers in the example's Level2 (jobs 19, 20, 29 to 32).</summary>
+/// <summary>Items, numbers, hitboxes, HUD bars and sound helpers in the example's Level2.</summary>
 public class ItemTests : GameTest
 {
     LondonPlayer london;

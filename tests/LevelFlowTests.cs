@@ -6,8 +6,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Level flow and level objects in the example's Level0, driven by keys: checkpoints (job 9),
-/// defeat (10), level end (11), pause (12), doors (23), music (25) and signs (26).
+/// Level flow and level objects in the example's Level0, driven by keys: checkpoints,
+/// defeat, level end, pause, doors, music and signs.
 /// </summary>
 public class LevelFlowTests : GameTest
 {

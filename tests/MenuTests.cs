@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1 to 6: the menus, options and control posters, typed as the example takes them.</summary>
+/// <summary>The menus, options and control posters, typed as the example takes them.</summary>
 public class MenuTests : GameTest
 {
     static void Run(params string[] commands)

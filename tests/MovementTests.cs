@@ -3,7 +3,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The player's movement and Level1's traversal objects (jobs 13-18, 24, 27, 28).</summary>
+/// <summary>The player's movement and Level1's traversal objects.</summary>
 public class MovementTests : GameTest
 {
     const KeyCode R = KeyCode.RightArrow, L = KeyCode.LeftArrow, Up = KeyCode.UpArrow, Down = KeyCode.DownArrow, Jump = KeyCode.Space;

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Jobs 7 and 8: progress saved, loaded and reset, and the save data deletions.</summary>
+/// <summary>Progress saved, loaded and reset, and the save data deletions.</summary>
 public class ProgressTests : GameTest
 {
     [Fact]
