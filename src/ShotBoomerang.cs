@@ -44,10 +44,8 @@ public class ShotBoomerang : ShotBase
 		Vector2 hitDirection = velocity;
 		if (collision != null)
 		{
-			_ = collision.GetContact(0).point;
 			hitDirection = collision.gameObject.transform.position - base.transform.position;
 		}
-		_ = hitDirection.magnitude;
 		hitDirection.Normalize();
 		if (isEnemy)
 		{
@@ -69,7 +67,6 @@ public class ShotBoomerang : ShotBase
 	/// </summary>
 	private void OnTriggerEnter2D(Collider2D collision)
 	{
-		collision.gameObject.CompareTag("Enemy");
 		EnemyBase enemy = collision.gameObject.GetComponent<EnemyBase>();
 		if (enemy != null && enemy.canTakeDamage)
 		{
@@ -89,7 +86,7 @@ public class ShotBoomerang : ShotBase
 
 	private void OnCollisionEnter2D(Collision2D collision)
 	{
-		bool isEnemy = collision.gameObject.CompareTag("Enemy");
+		bool isEnemy = collision.gameObject.CompareTag(enemyTag);
 		Debug.Log("OnCollisionEnter2D " + collision.gameObject);
 		Colliding(isEnemy, collision);
 	}

@@ -25,10 +25,8 @@ public class ShotEnemy : ShotBase
 		Vector2 hitDirection = velocity;
 		if (collision != null)
 		{
-			_ = collision.GetContact(0).point;
 			hitDirection = collision.gameObject.transform.position - base.transform.position;
 		}
-		_ = hitDirection.magnitude;
 		hitDirection.Normalize();
 		if (isPlayer)
 		{
@@ -49,22 +47,21 @@ public class ShotEnemy : ShotBase
 	}
 
 	/// <summary>
-	/// Sends the shot back horizontally and moves it onto layer 14, the value of playerShotLayer,
-	/// so it can now hit enemies.
+	/// Sends the shot back horizontally and moves it onto playerShotLayer, so it can now hit enemies.
 	/// </summary>
 	public virtual void IsBlocked()
 	{
-		velocity.x = 0f - velocity.x;
-		base.gameObject.layer = 14;
+		velocity.x = -velocity.x;
+		base.gameObject.layer = playerShotLayer;
 	}
 
 	private void OnTriggerEnter2D(Collider2D collision)
 	{
-		if (collision.gameObject.CompareTag("Environment") && envKillsMe)
+		if (collision.gameObject.CompareTag(envTag) && envKillsMe)
 		{
 			DestroyMe();
 		}
-		if (collision.gameObject.CompareTag("Player"))
+		if (collision.gameObject.CompareTag(playerTag))
 		{
 			PlayerBase player = collision.gameObject.GetComponent<PlayerBase>();
 			if (player != null)
@@ -108,7 +105,7 @@ public class ShotEnemy : ShotBase
 
 	private void OnCollisionEnter2D(Collision2D collision)
 	{
-		bool isPlayer = collision.gameObject.CompareTag("Player");
+		bool isPlayer = collision.gameObject.CompareTag(playerTag);
 		Debug.Log("OnCollisionEnter2D " + collision.gameObject);
 		Colliding(isPlayer, collision);
 	}

@@ -33,8 +33,8 @@ public class ShotWord : ShotEnemy
 		lifetime = 5f;
 		// Reads the facing before the flip below: positive scale.x now means the word will face
 		// left (-1) after reflecting.
-		float newFacing = ((!(base.transform.localScale.x > 0f)) ? 1 : (-1));
-		base.transform.localScale = new Vector3(0f - base.transform.localScale.x, base.transform.localScale.y, base.transform.localScale.z);
+		float newFacing = (base.transform.localScale.x > 0f) ? -1 : 1;
+		base.transform.localScale = new Vector3(-base.transform.localScale.x, base.transform.localScale.y, base.transform.localScale.z);
 		// The art inside the shot is mirrored against the parent flip so the word text stays
 		// readable in either direction.
 		if (newFacing > 0f)
@@ -68,12 +68,12 @@ public class ShotWord : ShotEnemy
 	public void SetText(int wordIndexNew, float facingDirX)
 	{
 		wordIndex = wordIndexNew;
-		float facing = ((!(facingDirX > 0f)) ? (-1f) : 1f);
+		float facing = (facingDirX > 0f) ? 1f : -1f;
 		for (int i = 0; i < insultArt.Length; i++)
 		{
-			insultArt[i].SetActive(value: false);
+			insultArt[i].SetActive(false);
 		}
-		insultArt[wordIndex].SetActive(value: true);
+		insultArt[wordIndex].SetActive(true);
 		// Multiplies the current scale, so calling this twice with a negative facing flips the
 		// shot back.
 		base.transform.localScale = new Vector3(base.transform.localScale.x * facing, base.transform.localScale.y, base.transform.localScale.z);

@@ -23,7 +23,7 @@ public class ShotWordBehind : ShotWord
 		// After reflection the arc stops sinking and spins the other way, so the word needs longer
 		// life to clear the screen.
 		lifetime = 15f;
-		spinSpeed = 0f - spinSpeed;
+		spinSpeed = -spinSpeed;
 		sinkYSpeed = 0f;
 		base.transform.localEulerAngles = new Vector3(0f, 0f, 180f);
 	}
@@ -60,7 +60,7 @@ public class ShotWordBehind : ShotWord
 		// toward the player.
 		if (PlayerBase.staticThis.transform.position.x > base.transform.position.x)
 		{
-			spinSpeed = 0f - spinSpeed;
+			spinSpeed = -spinSpeed;
 			base.transform.localEulerAngles = new Vector3(0f, 0f, 90f);
 		}
 		myOwner = newOwner;

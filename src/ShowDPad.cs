@@ -15,7 +15,7 @@ public class ShowDPad : MonoBehaviour
 	{
 		if (collision.CompareTag(PlayerBase.playerTag))
 		{
-			artIcon.SetActive(value: true);
+			artIcon.SetActive(true);
 		}
 	}
 
@@ -23,7 +23,7 @@ public class ShowDPad : MonoBehaviour
 	{
 		if (collision.CompareTag(PlayerBase.playerTag))
 		{
-			artIcon.SetActive(value: false);
+			artIcon.SetActive(false);
 		}
 	}
 

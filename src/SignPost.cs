@@ -47,7 +47,7 @@ public class SignPost : MonoBehaviour
 	private void Start()
 	{
 		audioSource = GetComponent<AudioSource>();
-		dpadIcon.gameObject.SetActive(value: false);
+		dpadIcon.gameObject.SetActive(false);
 		string term = textGroup.mTerm;
 		int dashIndex = term.IndexOf("-", 0, term.Length);
 		string termPrefix = term;
@@ -77,7 +77,7 @@ public class SignPost : MonoBehaviour
 					hasAudio = true;
 					if (hasAudioSprite != null)
 					{
-						hasAudioSprite.gameObject.SetActive(value: true);
+						hasAudioSprite.gameObject.SetActive(true);
 					}
 				}
 				count++;
@@ -107,7 +107,7 @@ public class SignPost : MonoBehaviour
 			{
 				if (hasAudioSprite != null)
 				{
-					hasAudioSprite.gameObject.SetActive(value: true);
+					hasAudioSprite.gameObject.SetActive(true);
 				}
 				MusicManager.staticThis.VoiceOverVolume(isLow: true);
 			}
@@ -132,7 +132,7 @@ public class SignPost : MonoBehaviour
 		}
 		else if (textList[storyIndex] != null)
 		{
-			dpadIcon.gameObject.SetActive(value: true);
+			dpadIcon.gameObject.SetActive(true);
 		}
 	}
 
@@ -141,7 +141,7 @@ public class SignPost : MonoBehaviour
 		// Auto-paged signs keep reading after the player walks away.
 		if (collision.CompareTag(PlayerBase.playerTag) && autoPageTime == 0f)
 		{
-			dpadIcon.gameObject.SetActive(value: false);
+			dpadIcon.gameObject.SetActive(false);
 			if (currentState == STATES.READING)
 			{
 				if (hasAudio)

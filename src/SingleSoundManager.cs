@@ -52,7 +52,7 @@ public class SingleSoundManager : MonoBehaviour
 		// The object turns itself off after two frames in a row with no callers.
 		if (updateCount == 0 && lastUpdateCount == 0)
 		{
-			base.gameObject.SetActive(value: false);
+			base.gameObject.SetActive(false);
 		}
 		else
 		{

@@ -101,7 +101,7 @@ public class SlidingObject : MonoBehaviour
 		playerBumped = true;
 		// A push counts only when the player's centre is below the block's, so standing on top
 		// does not push it.
-		if (!(collision.gameObject.transform.position.y < base.transform.position.y))
+		if (collision.gameObject.transform.position.y >= base.transform.position.y)
 		{
 			return;
 		}
