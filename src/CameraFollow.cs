@@ -113,11 +113,11 @@ public class CameraFollow : MonoBehaviour
          easeInTimeY += Time.deltaTime;
         if(easeInTimeY<maxEaseInTimeY)
         {
-            float diffA = (newValue-currentOffsetY);
-            float diffB = diffA;
+            float offsetStep = (newValue-currentOffsetY);
+            float diffB = offsetStep;
             float easeInRatio = easeInTimeY/maxEaseInTimeY;
-            diffA*=easeInRatio;
-            currentOffsetY +=diffA;
+            offsetStep*=easeInRatio;
+            currentOffsetY +=offsetStep;
         }
         else
         {

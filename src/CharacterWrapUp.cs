@@ -46,30 +46,30 @@ public class CharacterWrapUp : MonoBehaviour
             // Finds the first dash in the term. The prefix up to and including it names the
             // numbered pages. Example: "Intro-1" has its dash at index 5, so Remove(6) gives
             // "Intro-" and the lookups run "Intro-1" to "Intro-20".
-            int length = locString.IndexOf("-", 0, 
+            int dashIndex = locString.IndexOf("-", 0, 
                 locString.Length);
 
             textList = new string[storyIndexMax];
             audioClips = new AudioClip[storyIndexMax];
 
-            string newStrR = locString;
+            string termPrefix = locString;
 
-            Debug.Log("newStrR " + newStrR + " last " + length);
+            Debug.Log("termPrefix " + termPrefix + " last " + dashIndex);
             // A missing dash (-1) or a dash at index 0 falls through to the single-page branch.
-            if (length > 0)
+            if (dashIndex > 0)
             {
                 // trim this
-                newStrR = locString.Remove(length + 1);
+                termPrefix = locString.Remove(dashIndex + 1);
 
                 int j = 0;
 
-                string translatedLocO = LocalizationManager.GetTranslation(newStrR);
+                string translatedLocO = LocalizationManager.GetTranslation(termPrefix);
                 Debug.Log("get loc none " + 
                     LocalizationManager.GetTranslation(locString));
 
                 for(int i = 0; i < storyIndexMax; i++)
                 {
-                    string translatedLoc = LocalizationManager.GetTranslation(newStrR + (i + 1));
+                    string translatedLoc = LocalizationManager.GetTranslation(termPrefix + (i + 1));
                     Debug.Log("get loc index " + (i + 1) + " " + translatedLoc);
 
                     // Empty translations are skipped and j advances only on a hit, so pages sit
@@ -80,7 +80,7 @@ public class CharacterWrapUp : MonoBehaviour
                         textList[j] = translatedLoc;
                         // The voice clip uses the same key under Resources/VO. A missing clip
                         // stays null, and PlayVO skips it.
-                        audioClips[j] = Resources.Load<AudioClip>("VO/" + newStrR + (i + 1));                        
+                        audioClips[j] = Resources.Load<AudioClip>("VO/" + termPrefix + (i + 1));                        
                         j++;
                     }
                 }
@@ -109,15 +109,15 @@ public class CharacterWrapUp : MonoBehaviour
                       case STATES.FADE_IN:
                 // Stops every AudioSource except those on MusicManager objects, so the music can
                 // fade out instead of cutting off.
-                AudioSource[] currentLoad = FindObjectsOfType<AudioSource>();
-                if(currentLoad != null)
+                AudioSource[] allSources = FindObjectsOfType<AudioSource>();
+                if(allSources != null)
                 {
-                    for(int i = 0; i < currentLoad.Length; i++)
+                    for(int i = 0; i < allSources.Length; i++)
                     {
-                        if(currentLoad[i] != null 
-                            && currentLoad[i].gameObject.GetComponent<MusicManager>() == null)
+                        if(allSources[i] != null 
+                            && allSources[i].gameObject.GetComponent<MusicManager>() == null)
                         {
-                            currentLoad[i].Stop();
+                            allSources[i].Stop();
                         }
                     }
                 }

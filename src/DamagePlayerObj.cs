@@ -56,14 +56,14 @@ public class DamagePlayerObj : MonoBehaviour
 
     void Colliding(bool isPlayer)
     {
-        PlayerBase playerVal = lastHitObj.GetComponent<PlayerBase>();
+        PlayerBase touchedPlayer = lastHitObj.GetComponent<PlayerBase>();
 
         if (isPlayer)
         {
-            if (playerVal != null)
+            if (touchedPlayer != null)
             {
                 // The damage type is always SHOT, whatever the source.
-                playerVal.TakeDamage(DamageInfo.GetDamageInfo(damageAmount, DamageInfo.DAMAGE_TYPE.SHOT, myOwner, this.gameObject));
+                touchedPlayer.TakeDamage(DamageInfo.GetDamageInfo(damageAmount, DamageInfo.DAMAGE_TYPE.SHOT, myOwner, this.gameObject));
             }
         }
     }

@@ -12,9 +12,9 @@ public class PowerMeter : MonoBehaviour
 		staticThis = this;
 	}
 
-	public void UpdatePower(int newHealth)
+	public void UpdatePower(int newPower)
 	{
-		powerTotal = newHealth;
+		powerTotal = newPower;
 		UpdateBar();
 	}
 

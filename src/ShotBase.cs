@@ -66,30 +66,30 @@ public class ShotBase : MonoBehaviour
 	/// Brings one axis toward zero by decel per second, clamps at zero, then clears decel so the
 	/// axis stops decelerating for good.
 	/// </summary>
-	private float ApplyDecel(ref float decel, float vX, float dt)
+	private float ApplyDecel(ref float decel, float axisVelocity, float dt)
 	{
 		if (decel != 0f)
 		{
-			if (vX > 0f)
+			if (axisVelocity > 0f)
 			{
-				vX -= decel * dt;
-				if (vX <= 0f)
+				axisVelocity -= decel * dt;
+				if (axisVelocity <= 0f)
 				{
-					vX = 0f;
+					axisVelocity = 0f;
 					decel = 0f;
 				}
 			}
-			else if (vX < 0f)
+			else if (axisVelocity < 0f)
 			{
-				vX += decel * dt;
-				if (vX >= 0f)
+				axisVelocity += decel * dt;
+				if (axisVelocity >= 0f)
 				{
-					vX = 0f;
+					axisVelocity = 0f;
 					decel = 0f;
 				}
 			}
 		}
-		return vX;
+		return axisVelocity;
 	}
 
 	public virtual void Movement()

@@ -20,10 +20,10 @@ public class ShotBoomerang : ShotBase
 		base.Movement();
 		// Steers toward the owner's position plus the offset; ownerPlayer must be set by
 		// StartBoomerang before the first frame or this line fails.
-		Vector3 a = ownerPlayer.transform.position + offsetPlayer - base.transform.position;
-		a.Normalize();
-		a *= homingAcc * Time.deltaTime;
-		velocity += a;
+		Vector3 steer = ownerPlayer.transform.position + offsetPlayer - base.transform.position;
+		steer.Normalize();
+		steer *= homingAcc * Time.deltaTime;
+		velocity += steer;
 		// Caps the speed at initialSpeed, so homing turns the shot without speeding it up past
 		// launch speed.
 		if (velocity.magnitude > initialSpeed)

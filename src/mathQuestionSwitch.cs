@@ -67,9 +67,9 @@ public class MathQuestionSwitch : MonoBehaviour
 
                     // Lerps from the current position by elapsed/1 s each frame, so the object
                     // eases in and reaches the target at 1 s, once t hits 1.
-                    float maxTime = currentStateTime / moveTime;
+                    float moveProgress = currentStateTime / moveTime;
 
-                    answerObj.transform.position = Vector3.Lerp(answerObj.transform.position, answerObjPos.transform.position, maxTime);
+                    answerObj.transform.position = Vector3.Lerp(answerObj.transform.position, answerObjPos.transform.position, moveProgress);
 
                     // Holds 0.1 s at the target. Deactivating this object stops Update, so
                     // TurnOnMoving runs once.
