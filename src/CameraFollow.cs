@@ -114,7 +114,6 @@ public class CameraFollow : MonoBehaviour
         if(easeInTimeY<maxEaseInTimeY)
         {
             float offsetStep = (newValue-currentOffsetY);
-            float diffB = offsetStep;
             float easeInRatio = easeInTimeY/maxEaseInTimeY;
             offsetStep*=easeInRatio;
             currentOffsetY +=offsetStep;
@@ -225,9 +224,7 @@ public class CameraFollow : MonoBehaviour
         else if (followTarget != null)
         {
             UpdateY();
-            Vector3 fullOffset = offset;
-
-            Vector3 targetCamPos = followTarget.transform.position + fullOffset+lookAhead;
+            Vector3 targetCamPos = followTarget.transform.position + offset+lookAhead;
             targetCamPos.x = Mathf.Clamp(targetCamPos.x, min.x, max.x);
             if (followVolumeX != null)
             {

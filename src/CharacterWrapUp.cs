@@ -63,7 +63,6 @@ public class CharacterWrapUp : MonoBehaviour
 
                 int j = 0;
 
-                string translatedLocO = LocalizationManager.GetTranslation(termPrefix);
                 Debug.Log("get loc none " + 
                     LocalizationManager.GetTranslation(locString));
 

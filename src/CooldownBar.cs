@@ -26,7 +26,7 @@ public class CooldownBar : MonoBehaviour
     {
         // The bar width is the fraction filled. Example: 25 of 100 gives x scale 0.25. Values
         // above the max stretch past full, and a max of 0 gives an infinite or NaN scale.
-        float percent = ((float) currentTotal) / ((float) totalMax);
+        float percent = currentTotal / totalMax;
 
         frontBar.transform.localScale = new Vector3(percent,
             frontBar.transform.localScale.y,

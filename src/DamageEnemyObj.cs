@@ -52,8 +52,6 @@ public class DamageEnemyObj : MonoBehaviour
 
     void Colliding(bool isEnemy)
     {
-        EnemyBase eb = lastHitObj.GetComponent<EnemyBase>();
-
         // only damage a single factor once - dont iframe damage
         if (!ignoreList.Contains(lastHitObj))
         {

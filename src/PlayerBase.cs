@@ -1192,10 +1192,9 @@ public class PlayerBase : MonoBehaviour
 
     bool CheckGroundJumpDown()
     {
-        CollisionHitInfo collisionHitInfo = default(CollisionHitInfo);
         // Casts only CastDistance (0.1) downward against the one-way platform mask, so
         // drop-through works only when standing on such a platform and not on solid ground.
-        collisionHitInfo = cMotor.CharacterCollisions.VerticalNotGroundedCollision(-PlayerBase.CastDistance, layerMaskJumpDown);
+        CollisionHitInfo collisionHitInfo = cMotor.CharacterCollisions.VerticalNotGroundedCollision(-PlayerBase.CastDistance, layerMaskJumpDown);
 
         if (collisionHitInfo.collision)
         {

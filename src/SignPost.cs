@@ -58,8 +58,6 @@ public class SignPost : MonoBehaviour
 		textList = new string[storyIndexMax];
 		audioClips = new AudioClip[storyIndexMax];
 		int count = 0;
-		string terms = termPrefix;
-		LocalizationManager.GetTranslation(terms);
 		// Missing pages are skipped, so textList is filled from index 0 and unused slots stay
 		// null.
 		for (int i = 0; i < storyIndexMax; i++)
