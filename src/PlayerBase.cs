@@ -665,9 +665,9 @@ public class PlayerBase : MonoBehaviour
         {
             if (upPressed || downPressed)
             {
-                // Compared against CastDistance (0.1) as a time, this stops a ladder from grabbing
-                // the player again straight after leaving the climbing state.
-                if (currentStateTime > PlayerBase.CastDistance)
+                // Waiting 0.1 s into the state stops a ladder from grabbing the player again
+                // straight after leaving the climbing state.
+                if (currentStateTime > 0.1f)
                 {
                     ladderVolume = collision.gameObject;
                     SetState(PlayerBase.STATES.CLIMBING);
@@ -818,7 +818,7 @@ public class PlayerBase : MonoBehaviour
         // Pulls the player toward the ladder centre with a force proportional to distance, but
         // only outside a ±0.1 dead band. At 0.5 units off centre this adds -2.5 or +2.5 to
         // velocity.
-        float halfx = PlayerBase.CastDistance;
+        float halfx = 0.1f;
         float velx = 5;
         if (ladderVolume != null)
         {
